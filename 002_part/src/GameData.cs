@@ -19,7 +19,7 @@ public class GameData : MonoBehaviour
 	};
 
 	public enum GameStatus {
-		Play,
+		Game,
 		Editor
 	};
 
@@ -40,7 +40,7 @@ public class GameData : MonoBehaviour
 	public static bool localLoading = true;
 	
 	//GameStatus Object
-	public static GameStatus Mode = GameStatus.Play;
+	public static GameStatus Mode = GameStatus.Game;
 	public static string detail = string.Empty;
 	public static System.IO.TextReader reader = null;
 	public static System.IO.TextReader reader2 = null;

@@ -261,7 +261,7 @@ public class facebookFriendLists : MonoBehaviour {
 
 		string[] readPermissions = new string[]{ "publish_actions", "publish_stream" };
 		
-		FacebookAndroid.reauthorizeWithPublishPermissions(readPermissions, FacebookSessionDefaultAudience.Everyone);
+		FacebookAndroid.reauthorizeWithPublishPermissions(readPermissions, FacebookSessionDefaultAudience.EVERYONE);
 		FacebookManager.reauthorizationSucceededEvent += postMessage;
 		Notifications alertBox = GameObject.Find("Notifications").GetComponent<Notifications>();
 		alertBox.Dismiss();

@@ -243,7 +243,7 @@ public class levelLoad : MonoBehaviour
 	void Awake()
 	{
         levelId = "hub";
-        GameData.Mode = GameData.GameStatus.Play;
+        GameData.Mode = GameData.GameStatus.Game;
         levelType = GameData.Type;
         LanguageModule.initLanguages();
         int randomStrangers = PlayerPrefs.GetInt("RandomStrangers");

@@ -37,7 +37,7 @@ public class toggleGUI : MonoBehaviour {
 			AnimatePosition.Do(controlGui, EZAnimation.ANIM_MODE.By, new Vector3(0f,100f,0), EZAnimation.backOut, 0.4f, 0.4f, null, null);
 			AnimatePosition.Do(interfaceGui, EZAnimation.ANIM_MODE.By, new Vector3(0f,-100f,0),EZAnimation.backOut, 0.4f, 0.4f, null, null);
 			editorShowing = 0;
-			GameData.Mode = GameData.GameStatus.Play;
+			GameData.Mode = GameData.GameStatus.Game;
 			
 		}
 	}

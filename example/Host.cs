@@ -1,0 +1,214 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
+using System.Text;
+using UnityEngine;
+
+// Plays Unity's part: the scene registry, the frames and the typed commands (see README).
+public static class Host
+{
+	public static bool quit;
+
+	// A fresh engine (no objects, time 0, prefs reloaded), the scenes registered, then the first scene.
+	public static void Start(string scene)
+	{
+		quit = false;
+		Engine.Reset();
+		Scenes.Register();
+		Application.LoadLevel(scene);
+		Frames(2);
+	}
+
+	public static void Frames(int n)
+	{
+		for (int i = 0; i < n; i++) Engine.Frame();
+	}
+
+	public static void Wait(float seconds)
+	{
+		Frames(Mathf.CeilToInt(seconds * 60f));
+	}
+
+	public static void RunAll(TextReader reader)
+	{
+		string line;
+		while (!quit && (line = reader.ReadLine()) != null) Run(line);
+	}
+
+	public static void Run(string line)
+	{
+		string[] a = line.Trim().Split(new char[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+		if (a.Length == 0 || a[0].StartsWith("#")) return;
+		string arg = a.Length > 1 ? a[1] : null;
+		switch (a[0])
+		{
+		case "load": Application.LoadLevel(arg); Frames(2); return;
+		case "tap": EZInput.Tap(Need(arg)); break;
+		case "press": EZInput.Press(Need(arg)); break;
+		case "release": EZInput.Release(Need(arg)); break;
+		case "drag": EZInput.Drag(Need(arg), F(a[2]), F(a[3])); break;
+		case "key": Input.SimKeyDown(Key(arg)); Engine.Frame(); Input.SimKeyUp(Key(arg)); break;
+		case "hold": Input.SimKeyDown(Key(arg)); break;
+		case "up": Input.SimKeyUp(Key(arg)); break;
+		case "mouse": Input.SimMouse(new Vector3(F(a[1]), F(a[2]), 0f), true); break;
+		case "mouseup": Input.SimMouse(Input.mousePosition, false); break;
+		case "tilt": Input.SimAcceleration(new Vector3(F(a[1]), F(a[2]), F(a[3]))); break;
+		case "orient": Input.SimOrientation((DeviceOrientation)Enum.Parse(typeof(DeviceOrientation), arg)); break;
+		case "enter": Engine.Trigger(Need(arg), Other(a[2]).collider ?? Other(a[2]).AddComponent<BoxCollider>(), "OnTriggerEnter"); break;
+		case "hit": Engine.Collide(Need(arg), Other(a[2]), new Vector3(a.Length > 3 ? F(a[3]) : 10f, 0f, 0f)); break;
+		case "send":
+			if (a.Length > 3) Need(arg).SendMessage(a[2], Value(a[3]));
+			else Need(arg).SendMessage(a[2]);
+			break;
+		case "wait": Wait(F(arg)); return;
+		case "frames": Frames(int.Parse(arg)); return;
+		case "show": Show(arg); return;
+		case "prefs": foreach (string l in PlayerPrefs.Dump()) Console.WriteLine(l); return;
+		case "file":
+			string path = Path.Combine(Application.persistentDataPath, line.Trim().Substring(5));
+			Console.WriteLine(File.Exists(path) ? File.ReadAllText(path) : "no file " + path);
+			return;
+		case "quit": quit = true; return;
+		default: Console.WriteLine("unknown command: " + a[0]); return;
+		}
+		Engine.Frame();
+	}
+
+	static float F(string s) { return float.Parse(s, System.Globalization.CultureInfo.InvariantCulture); }
+
+	static object Value(string s)
+	{
+		int i;
+		if (int.TryParse(s, out i)) return i;
+		return s;
+	}
+
+	static KeyCode Key(string s)
+	{
+		return (KeyCode)Enum.Parse(typeof(KeyCode), s, true);
+	}
+
+	static GameObject Need(string path)
+	{
+		GameObject go = Find(path);
+		if (go == null) throw new ArgumentException("no object " + path);
+		return go;
+	}
+
+	// The object at <path> in the scene, or a blank collider so named.
+	static GameObject Other(string path)
+	{
+		GameObject go = Find(path);
+		if (go != null) return go;
+		go = new GameObject(path);
+		go.AddComponent<BoxCollider>();
+		return go;
+	}
+
+	// Roots by name, then children by name; a number under a list is its item. An unknown first name is
+	// looked up anywhere in the scene.
+	public static GameObject Find(string path)
+	{
+		string[] parts = path.Split('/');
+		Transform t = null;
+		foreach (GameObject root in Engine.Roots) if (root.name == parts[0]) { t = root.transform; break; }
+		if (t == null) t = Deep(parts[0]);
+		for (int i = 1; t != null && i < parts.Length; i++)
+		{
+			int index;
+			UIScrollList list = t.GetComponent<UIScrollList>();
+			if (list != null && int.TryParse(parts[i], out index)) t = list.GetItem(index).transform;
+			else t = t.Find(parts[i]);
+		}
+		return t == null ? null : t.gameObject;
+	}
+
+	static Transform Deep(string name)
+	{
+		Stack<Transform> todo = new Stack<Transform>();
+		foreach (GameObject root in Engine.Roots) todo.Push(root.transform);
+		while (todo.Count > 0)
+		{
+			Transform t = todo.Pop();
+			if (t.name == name) return t;
+			foreach (Transform c in t) todo.Push(c);
+		}
+		return null;
+	}
+
+	public static void Show(string path)
+	{
+		StringBuilder sb = new StringBuilder();
+		if (path == null) foreach (GameObject root in Engine.Roots) Describe(root.transform, 0, sb);
+		else Describe(Need(path).transform, 0, sb);
+		Console.Write(sb.ToString());
+	}
+
+	static void Describe(Transform t, int depth, StringBuilder sb)
+	{
+		sb.Append(new string(' ', depth * 2)).Append(t.name);
+		if (!t.gameObject.activeSelf) sb.Append(" (inactive)");
+		foreach (Component c in t.GetComponents<Component>())
+		{
+			if (c is SpriteText) sb.Append(" text=\"").Append(((SpriteText)c).Text).Append('"');
+			else if (c is AutoSpriteControlBase)
+			{
+				AutoSpriteControlBase b = (AutoSpriteControlBase)c;
+				sb.Append(" [").Append(c.GetType().Name);
+				if (c is UIButton) sb.Append(' ').Append(((UIButton)c).controlState);
+				else sb.Append(" state ").Append(b.StateNum);
+				if (!string.IsNullOrEmpty(b.Text)) sb.Append(" \"").Append(b.Text).Append('"');
+				sb.Append(']');
+			}
+			else if (c is UIPanelBase) sb.Append(((UIPanelBase)c).IsShowing ? " (panel in)" : " (panel out)");
+		}
+		sb.Append('\n');
+		foreach (Transform child in t) Describe(child, depth + 1, sb);
+	}
+
+	// A blank placeholder object under <parent> (null: a root).
+	public static GameObject Obj(string name, GameObject parent)
+	{
+		GameObject go = new GameObject(name);
+		if (parent != null) go.transform.parent = parent.transform;
+		return go;
+	}
+
+	public static T Add<T>(string name, GameObject parent) where T : Component
+	{
+		return Obj(name, parent).AddComponent<T>();
+	}
+
+	// A button under <parent> that sends <method> to <target> when tapped.
+	public static UIButton Button(string name, GameObject parent, MonoBehaviour target, string method)
+	{
+		UIButton b = Add<UIButton>(name, parent);
+		b.scriptWithMethodToInvoke = target;
+		b.methodToInvoke = method;
+		return b;
+	}
+
+	// Fills the script's still-unset public reference fields of engine and kit types with blank objects
+	// named after the field, under the script's object.
+	public static T Fill<T>(T script) where T : Component
+	{
+		foreach (FieldInfo f in script.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance))
+		{
+			Type t = f.FieldType;
+			if (f.GetValue(script) as UnityEngine.Object != null || t.Assembly != typeof(GameObject).Assembly) continue;
+			if (t == typeof(GameObject)) f.SetValue(script, Obj(f.Name, script.gameObject));
+			else if (typeof(Component).IsAssignableFrom(t) && !t.IsAbstract) f.SetValue(script, Obj(f.Name, script.gameObject).AddComponent(t));
+			else if (t == typeof(Texture2D) || t == typeof(Texture)) f.SetValue(script, Named(new Texture2D(4, 4), f.Name));
+			else if (t == typeof(AudioClip)) f.SetValue(script, Named(new AudioClip(), f.Name));
+			else if (t == typeof(Material)) f.SetValue(script, Named(new Material((Shader)null), f.Name));
+		}
+		return script;
+	}
+
+	static UnityEngine.Object Named(UnityEngine.Object o, string name)
+	{
+		o.name = name;
+		return o;
+	}
+}

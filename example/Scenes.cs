@@ -1,0 +1,38 @@
+using UnityEngine;
+
+// The scenes the scripts name, built from blank placeholder objects.
+public static partial class Scenes
+{
+	public static void Register()
+	{
+		Engine.RegisterScene("logo", Logo);
+		Engine.RegisterScene("warningSign", delegate { });
+	}
+
+	// The logo clip ends with goMenu; a full-screen button taps fastMenu.
+	static void Logo()
+	{
+		GameObject logo = Host.Obj("logo", null);
+		loadMenu script = logo.AddComponent<loadMenu>();
+		Animation anim = logo.AddComponent<Animation>();
+		anim.AddClip(Clip("logo", 4f, "goMenu"), "logo");
+		anim.clip = anim["logo"].clip;
+		Host.Button("logoButton", logo, script, "fastMenu");
+	}
+
+	// A placeholder clip of <length> seconds whose last frame sends <endEvent>.
+	public static AnimationClip Clip(string name, float length, string endEvent)
+	{
+		AnimationClip clip = new AnimationClip();
+		clip.name = name;
+		clip.length = length;
+		if (endEvent != null)
+		{
+			AnimationEvent e = new AnimationEvent();
+			e.time = length;
+			e.functionName = endEvent;
+			clip.AddEvent(e);
+		}
+		return clip;
+	}
+}
