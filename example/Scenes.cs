@@ -1,13 +1,25 @@
 using UnityEngine;
 
-// The scenes the scripts name, built from blank placeholder objects.
+// The scenes the scripts name, built from blank placeholder objects; each scene's own file adds its
+// build and its placeholder assets.
 public static partial class Scenes
 {
 	public static void Register()
 	{
 		Engine.RegisterScene("logo", Logo);
 		Engine.RegisterScene("warningSign", delegate { });
+		RegisterMenu();
+		RegisterCareer();
+		RegisterLevel();
+		RegisterEditor();
+		RegisterScreens();
 	}
+
+	static partial void RegisterMenu();
+	static partial void RegisterCareer();
+	static partial void RegisterLevel();
+	static partial void RegisterEditor();
+	static partial void RegisterScreens();
 
 	// The logo clip ends with goMenu; a full-screen button taps fastMenu.
 	static void Logo()
