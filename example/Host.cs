@@ -162,6 +162,7 @@ public static class Host
 				sb.Append(']');
 			}
 			else if (c is UIPanelBase) sb.Append(((UIPanelBase)c).IsShowing ? " (panel in)" : " (panel out)");
+			else if (c is Animation) foreach (AnimationState s in (Animation)c) if (s.enabled) sb.Append(" (playing ").Append(s.name).Append(')');
 		}
 		sb.Append('\n');
 		foreach (Transform child in t) Describe(child, depth + 1, sb);
