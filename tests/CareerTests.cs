@@ -126,6 +126,7 @@ public class CareerTests
 		Harness.Run("tap career/2/present", "wait 1");
 		Assert.Equal("challenge 1", GameData.levelToLoad);
 		Edit("c1", "pending", "completed");
+		GameData.fame = 1;
 		Harness.Run("load levelSelect", "tap career/0", "wait 1");
 		Assert.Equal("[#ffffff]completed", Text("career/2/status"));
 		Assert.DoesNotContain("scene:", Harness.Run("tap career/2/present", "wait 1"));

@@ -614,6 +614,7 @@ public class GameData : MonoBehaviour
 		
 		LatestProduct = string.Empty;
 		
+		saveStatePoint("Google purchase");
 		if(debug) Debug.Log("Validating:" + productIdentifier);
 		
 	}

@@ -11,6 +11,7 @@ public class profile : MonoBehaviour {
 	// Use this for initialization
 	private int gs;
 	void Start () {
+		gs = GameData.gameScore;
 		famePoints.Text = GameData.fame+string.Empty;
 		gameScore.Text = "[#ffff00]Game Score: [#ffffff]"+((gs==0) ? "0" : gs.ToString("#,##"))+" points";
 	}

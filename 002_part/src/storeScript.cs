@@ -706,6 +706,7 @@ public class storeScript : MonoBehaviour {
 										GameData.helmet = int.Parse(control.LastClickedControl.Container.Data.ToString());
 										GameData.itemState[curHelmet] = 1;
 										GameData.itemState[GameData.helmet] = 2;
+										curHelmet = GameData.helmet;
 										helmetEquip.SetControlState(UIButton.CONTROL_STATE.NORMAL);
 										helmetEquip.Text = "EQUIP";
 										helmetEquip = control.LastClickedControl as UIActionBtn;
@@ -714,6 +715,7 @@ public class storeScript : MonoBehaviour {
 										GameData.uniform = int.Parse(control.LastClickedControl.Container.Data.ToString());
 										GameData.itemState[curUniform] = 1;
 										GameData.itemState[GameData.uniform] = 2;
+										curUniform = GameData.uniform;
 										uniformEquip.SetControlState(UIButton.CONTROL_STATE.NORMAL);
 										uniformEquip.Text = "EQUIP";
 										uniformEquip = control.LastClickedControl as UIActionBtn;
@@ -723,6 +725,7 @@ public class storeScript : MonoBehaviour {
 										GameData.bike = int.Parse(control.LastClickedControl.Container.Data.ToString());
 										GameData.itemState[curBike] = 1;
 										GameData.itemState[GameData.bike] = 2;
+										curBike = GameData.bike;
 										bikeEquip.SetControlState(UIButton.CONTROL_STATE.NORMAL);
 										bikeEquip.Text = "EQUIP";
 										bikeEquip = control.LastClickedControl as UIActionBtn;
