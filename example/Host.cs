@@ -142,13 +142,42 @@ public static class Host
 		StringBuilder sb = new StringBuilder();
 		if (path == null) foreach (GameObject root in Engine.Roots) Describe(root.transform, 0, sb);
 		else Describe(Need(path).transform, 0, sb);
+		if (path == null) Device(sb);
 		Console.Write(sb.ToString());
+	}
+
+	// Sounds, bodies, particles, textures, sprite colours and scroll positions.
+	static void State(Component c, StringBuilder sb)
+	{
+		AudioSource a = c as AudioSource;
+		if ((object)a != null && a.isPlaying) sb.Append(" (sound ").Append(a.clip.name).Append(')');
+		if ((object)a != null && a.lastOneShot) sb.Append(" (one-shot ").Append(a.lastOneShot.name).Append(')');
+		if ((object)a != null && a.volume != 1f) sb.Append(" volume ").Append(a.volume.ToString(System.Globalization.CultureInfo.InvariantCulture));
+		Rigidbody r = c as Rigidbody;
+		if ((object)r != null) sb.Append(" (body velocity ").Append(r.velocity).Append(" spin ").Append(r.angularVelocity).Append(r.isKinematic ? " kinematic" : "").Append(r.IsSleeping() ? " asleep" : "").Append(')');
+		if (c is ParticleEmitter && ((ParticleEmitter)c).particleCount > 0) sb.Append(" (particles ").Append(((ParticleEmitter)c).particleCount).Append(')');
+		Renderer ren = c as Renderer;
+		if ((object)ren != null && ren.sharedMaterial && ren.sharedMaterial.mainTexture) sb.Append(" texture=").Append(ren.sharedMaterial.mainTexture.name);
+		if (c is SpriteRoot && ((SpriteRoot)c).texture) sb.Append(" texture=").Append(((SpriteRoot)c).texture.name);
+		if (c is SpriteRoot && ((SpriteRoot)c).color != Color.white) sb.Append(" colour ").Append(((SpriteRoot)c).color);
+		if (c is UIScrollList) sb.Append(" (scroll ").Append(((UIScrollList)c).ScrollPosition.ToString(System.Globalization.CultureInfo.InvariantCulture)).Append(')');
+	}
+
+	// The screen's orientation, the labels OnGUI drew in the last frame, the layers that do not collide.
+	static void Device(StringBuilder sb)
+	{
+		sb.Append("screen ").Append(Screen.orientation).Append('\n');
+		foreach (string label in GUILayout.labels) sb.Append("label \"").Append(label).Append("\"\n");
+		for (int i = 0; i < 32; i++)
+			for (int j = i; j < 32; j++)
+				if (Physics.GetIgnoreLayerCollision(i, j)) sb.Append("layers ").Append(i).Append(" and ").Append(j).Append(" do not collide\n");
 	}
 
 	static void Describe(Transform t, int depth, StringBuilder sb)
 	{
 		sb.Append(new string(' ', depth * 2)).Append(t.name);
 		if (!t.gameObject.activeSelf) sb.Append(" (inactive)");
+		if (t.localScale.x == 0f || t.localScale.y == 0f) sb.Append(" (hidden)");
 		foreach (Component c in t.GetComponents<Component>())
 		{
 			if (c is SpriteText) sb.Append(" text=\"").Append(((SpriteText)c).Text).Append('"');
@@ -163,7 +192,9 @@ public static class Host
 			}
 			else if (c is UIPanelBase) sb.Append(((UIPanelBase)c).IsShowing ? " (panel in)" : " (panel out)");
 			else if (c is Animation) foreach (AnimationState s in (Animation)c) if (s.enabled) sb.Append(" (playing ").Append(s.name).Append(')');
+			State(c, sb);
 		}
+		if (t.localPosition != Vector3.zero) sb.Append(" at ").Append(t.localPosition);
 		sb.Append('\n');
 		foreach (Transform child in t) Describe(child, depth + 1, sb);
 	}

@@ -119,6 +119,8 @@ namespace UnityEngine
 			RunCoroutines(false);
 			RunInvokes();
 			Tick(scripts, 2);
+			GUILayout.NewFrame();
+			Tick(scripts, 3);
 			Animation.StepAll(Time.deltaTime);
 			AudioSource.StepAll(Time.deltaTime);
 			RunCoroutines(true);
@@ -377,10 +379,10 @@ namespace UnityEngine
 			foreach (Transform child in go.transform.children.ToArray()) if (child.go.self) Visit(child.go, act);
 		}
 
-		static readonly string[] loopNames = { "FixedUpdate", "Update", "LateUpdate" };
+		static readonly string[] loopNames = { "FixedUpdate", "Update", "LateUpdate", "OnGUI" };
 		static readonly Dictionary<Type, MethodInfo[]> loopCache = new Dictionary<Type, MethodInfo[]>();
 
-		// FixedUpdate (0), Update (1) or LateUpdate (2) of the started scripts that are live.
+		// FixedUpdate (0), Update (1), LateUpdate (2) or OnGUI (3) of the started scripts that are live.
 		static void Tick(List<MonoBehaviour> scripts, int which)
 		{
 			foreach (MonoBehaviour mb in scripts)

@@ -168,10 +168,17 @@ namespace UnityEngine
 	{
 	}
 
-	// Drawing makes no output.
+	// Drawing makes no output; the labels of the last OnGUI pass are kept.
 	public sealed class GUILayout
 	{
-		public static void Label(string text, params GUILayoutOption[] options) { }
+		static readonly List<string> drawn = new List<string>();
+
+		// Host side: the labels drawn in the last frame.
+		public static string[] labels { get { return drawn.ToArray(); } }
+
+		internal static void NewFrame() { drawn.Clear(); }
+
+		public static void Label(string text, params GUILayoutOption[] options) { drawn.Add(text); }
 	}
 
 	public sealed class Debug
