@@ -160,6 +160,8 @@ public static class Host
 		if ((object)ren != null && ren.sharedMaterial && ren.sharedMaterial.mainTexture) sb.Append(" texture=").Append(ren.sharedMaterial.mainTexture.name);
 		if (c is SpriteRoot && ((SpriteRoot)c).texture) sb.Append(" texture=").Append(((SpriteRoot)c).texture.name);
 		if (c is SpriteRoot && ((SpriteRoot)c).color != Color.white) sb.Append(" colour ").Append(((SpriteRoot)c).color);
+		Camera cam = c as Camera;
+		if ((object)cam != null) sb.Append(cam.enabled ? " (camera on" : " (camera off").Append(cam.orthographic ? " size " + cam.orthographicSize.ToString(System.Globalization.CultureInfo.InvariantCulture) : "").Append(')');
 		if (c is UIScrollList) sb.Append(" (scroll ").Append(((UIScrollList)c).ScrollPosition.ToString(System.Globalization.CultureInfo.InvariantCulture)).Append(')');
 	}
 

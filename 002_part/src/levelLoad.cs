@@ -1095,7 +1095,7 @@ public class levelLoad : MonoBehaviour
         string newFilePath;
         if (!localSave)
         {
-            newFilePath = Application.persistentDataPath + "/Levels/" + levelToLoad + ".txt";
+            newFilePath = Application.persistentDataPath + "/" + levelToLoad + ".txt";
         }
         else
         {
