@@ -75,7 +75,8 @@ public class CareerTests
 	[Fact]
 	public void LevelSelectShowsCoursesAndCardsFromTheSavedListAndATapLoadsTheLevel()
 	{
-		Harness.Begin("levelSelect");
+		Harness.Begin("Menu");
+		Harness.Run("load levelSelect");
 		Edit("b1", "highscore=\"0\" bestcombo=\"0\" besttime=\"180\" timetrial=\"0\" alllandings=\"0\" allcoins=\"0\"", "highscore=\"12,500\" bestcombo=\"0\" besttime=\"75.42\" timetrial=\"1\" alllandings=\"0\" allcoins=\"1\"");
 		Harness.Run("load levelSelect");
 		Assert.Equal("2/4", Text("career/0/count"));

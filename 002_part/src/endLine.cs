@@ -5,10 +5,11 @@ public class endLine : MonoBehaviour {
 	public AudioSource audiofile;
 	public ParticleEmitter end1;
 	public ParticleEmitter end2;
+	levelLoad levelKeeper;
 
 	// Use this for initialization
 	void Start () {
-	
+		levelKeeper = GameObject.Find("LevelLoader").GetComponent<levelLoad>();
 	}
 
 
@@ -21,6 +22,7 @@ public class endLine : MonoBehaviour {
 			end2.Emit(100);
 			fx = Resources.Load("FX/Cheering",typeof(AudioClip)) as AudioClip;
 			audio.PlayOneShot(fx,0.3f);
+			levelKeeper.LevelFinish(transform);
 
 		}
 	}

@@ -123,7 +123,7 @@ namespace UnityEngine
 		public Mesh sharedMesh { get; set; }
 	}
 
-	// Grounded while at or below y = 0. A grounded wheel's motor torque pushes its rigidbody along world x, its brake slows it.
+	// Grounded while at or below y = 0. A grounded wheel holds its rigidbody up, its motor torque pushes it along world x, its brake slows it.
 	public sealed class WheelCollider : Collider
 	{
 		public float radius { get; set; } = 0.5f;
@@ -162,7 +162,13 @@ namespace UnityEngine
 			v.x += motorTorque / radius / m * dt;
 			float brake = Math.Abs(brakeTorque) / radius / m * dt;
 			v.x = v.x > 0f ? Math.Max(0f, v.x - brake) : Math.Min(0f, v.x + brake);
-			if (motorTorque != 0f || brakeTorque != 0f) body.velocity = v;
+			if (motorTorque != 0f || brakeTorque != 0f || v.y < 0f) body.velocity = new Vector3(v.x, Math.Max(v.y, 0f), v.z);
+			// The ground holds the body up: it stops sinking, stands on the wheel at y = 0 and stops spinning,
+			// tipping about the wheel back onto its wheels (up toward world up) at most 360 degrees a second.
+			body.position -= new Vector3(0f, transform.position.y, 0f);
+			if (body.angularVelocity != Vector3.zero) body.angularVelocity = Vector3.zero;
+			Vector3 up = body.transform.up;
+			body.transform.RotateAround(transform.position, Vector3.Cross(up, Vector3.up), Math.Min(Vector3.Angle(up, Vector3.up), 360f * dt));
 		}
 	}
 
@@ -242,7 +248,8 @@ namespace UnityEngine
 		public static bool Raycast(Vector3 origin, Vector3 direction, float distance) { RaycastHit hit; return Raycast(origin, direction, out hit, distance); }
 		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo) { return Raycast(origin, direction, out hitInfo, float.PositiveInfinity); }
 
-		// The only thing a ray can hit is the ground plane y = 0, from above.
+		// The only thing a ray can hit is the ground plane y = 0, from above: the scene's terrain, whose collider is its
+		// first enabled mesh collider (none: no collider).
 		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float distance)
 		{
 			hitInfo = new RaycastHit();
@@ -253,6 +260,7 @@ namespace UnityEngine
 			hitInfo.point = origin + d * t;
 			hitInfo.normal = Vector3.up;
 			hitInfo.distance = t;
+			hitInfo.collider = Engine.Live<MeshCollider>().Find(c => c.enabled);
 			return true;
 		}
 

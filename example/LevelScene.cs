@@ -1,0 +1,420 @@
+using UnityEngine;
+
+// The level scene "levelHUB": the camera, the bike and rider, the LevelLoader with its panels and
+// controls, and the placeholder courses, level objects, ragdolls and helmets the scripts load.
+public static partial class Scenes
+{
+	static readonly string[] levelObjectTypes = { "FinishLine", "Coin", "Target", "Dollar", "CheckPoint", "SmallBridge", "Hammer", "Hammers",
+		"Elevator", "ElevatorDown", "boxes", "obstacle", "Cone2", "Spikes", "Flame", "Saw", "Bomb" };
+
+	static partial void RegisterLevel()
+	{
+		Engine.RegisterScene("levelHUB", delegate
+		{
+			CameraControl follow = LevelCamera();
+			PlayerScript player = Bike();
+			follow.target = player.transform;
+			LevelLoader(player);
+			GameObject ceiling = Host.Obj("Ceiling", null);
+			ceiling.AddComponent<BoxCollider>();
+			ceiling.AddComponent<headBump>().controlScript = player;
+		});
+		foreach (string course in new string[] { "beach", "docks", "simpleCourse" })
+		{
+			LevelCourse("courses/" + course);
+			LevelCourse("courses/" + course + "_low");
+		}
+		foreach (string type in levelObjectTypes) LevelObject(type);
+		GameObject ragdoll = LevelAsset("ragdoll");
+		ragdoll.AddComponent<Rigidbody>();
+		LevelRenderer(ragdoll);
+		GameObject neck = Host.Obj("max_Neck", Host.Obj("max_Spine1", Host.Obj("Max_Spine", ragdoll)));
+		neck.AddComponent<SphereCollider>();
+		Host.Obj("ActiveHelmet", neck);
+		Host.Add<ParticleEmitter>("Smoke Trail", ragdoll);
+		GameObject ragdollBike = LevelAsset("ragdollBike");
+		ragdollBike.AddComponent<Rigidbody>();
+		ragdollBike.AddComponent<FixedJoint>();
+		LevelRenderer(ragdollBike);
+		GameObject challenge = LevelAsset("Challenge");
+		Host.Obj("target", challenge);
+		Host.Obj("lost", challenge);
+		Host.Obj("won", challenge);
+		LevelAsset("skidmark");
+		foreach (string helmet in new string[] { "HelmetRed", "HelmetThunder", "HelmetFireRed", "HelmetSpeed", "HelmetFireBlack", "HelmetArmy", "RugbyHelmet", "HelmetGreek", "HelmetCross", "HelmetSkeleton" })
+			LevelAsset("items/" + helmet).AddComponent<SphereCollider>();
+	}
+
+	// The main camera: it plays the music and follows its target (set it to the bike).
+	public static CameraControl LevelCamera()
+	{
+		GameObject cam = Host.Obj("MainCamera", null);
+		cam.tag = "MainCamera";
+		cam.transform.position = new Vector3(-8f, 5f, -20f);
+		cam.AddComponent<Camera>();
+		AudioSource music = cam.AddComponent<AudioSource>();
+		music.clip = new AudioClip { name = "music", length = 120f };
+		music.loop = true;
+		music.playOnAwake = false;
+		return cam.AddComponent<CameraControl>();
+	}
+
+	// The bike and rider "MainBody", facing +x with its wheels on the ground; PlayerScript's GUI fields are
+	// joined by LevelLoader.
+	public static PlayerScript Bike()
+	{
+		GameObject body = Host.Obj("MainBody", null);
+		body.AddComponent<Rigidbody>().mass = 5f;
+		body.AddComponent<BoxCollider>();
+		LevelRenderer(body);
+		body.AddComponent<AudioSource>().playOnAwake = false;
+		Host.Obj("Audio", body);
+		Host.Obj("frame", body).AddComponent<BoxCollider>();
+		PlayerScript player = body.AddComponent<PlayerScript>();
+		player.accel = PlayerScript.ControlsB.none;
+		player.BackWheel = LevelWheel("BackWheel", body, -0.8f);
+		player.FrontRightWheel = LevelWheel("FrontRightWheel", body, 0.8f);
+		player.com = Host.Obj("com", body).transform;
+		player.bikerGO = Host.Obj("biker", body);
+		player.biker = player.bikerGO.AddComponent<Animation>();
+		player.biker.playAutomatically = false;
+		foreach (string clip in new string[] { "SpeedUp", "wheelie", "Brake", "Jump", "StartAnim", "Duck", "backwards", "NoHands", "Superman", "Salute", "Ballet", "Uaretheman", "Screwdriver" })
+			player.biker.AddClip(Clip(clip, 0.5f, null), clip);
+		player.biker.AddClip(Clip("RotationAir", 14.4f, null), "RotationAir");
+		player.biker.AddClip(Clip("RotationGround", 14.4f, null), "RotationGround");
+		GameObject hips = player.bikerGO;
+		foreach (string part in "group1/pasted__group/pasted__pasted__Character1_Reference/Max_Hips".Split('/')) hips = Host.Obj(part, hips);
+		LevelRenderer(hips);
+		player.neck = Host.Obj("max_Neck", body);
+		player.neck.transform.localPosition = new Vector3(0f, 1.5f, 0f);
+		player.neck.AddComponent<BoxCollider>();
+		Host.Obj("ActiveHelmet", player.neck);
+		player.SlipPrefab = (GameObject)Resources.Load("skidmark");
+		SoundController sound = body.AddComponent<SoundController>();
+		sound.engineSource = Host.Add<AudioSource>("engine", body);
+		sound.engineSource.clip = new AudioClip { name = "engine" };
+		sound.engineSource.loop = true;
+		sound.engineSource.playOnAwake = false;
+		body.AddComponent<slideControls>();
+		body.transform.position = new Vector3(0f, 0.5f, 0f);
+		body.transform.eulerAngles = new Vector3(0f, 90f, 0f);
+		return player;
+	}
+
+	// The LevelLoader (levelLoad, scoreCount, the countdown) with its panels, the control buttons, the gate,
+	// the start light and the friend board, all joined to the bike.
+	public static levelLoad LevelLoader(PlayerScript player)
+	{
+		GameObject root = Host.Obj("LevelLoader", null);
+		levelLoad level = root.AddComponent<levelLoad>();
+		scoreCount score = root.AddComponent<scoreCount>();
+		level.localLoad = false;
+		level.playerScript = player;
+		level.max = player.transform;
+		player.levelKeeper = level;
+		player.ScoreCount = score;
+		level.counterAnim = root.AddComponent<Animation>();
+		level.counterAnim.playAutomatically = false;
+		AnimationClip countdown = Clip("countdown", 3f, "startTimming");
+		foreach (float t in new float[] { 0f, 1f, 2f }) countdown.AddEvent(new AnimationEvent { time = t, functionName = "counterSound" });
+		level.counterAnim.clip = countdown;
+
+		// Child 0: the finish panel (it holds the divisions).
+		level.finishPanel = LevelPanel("finishPanel", root, false);
+		GameObject finish = level.finishPanel.gameObject;
+		LevelText("Finish_Dollars_Text", finish, "");
+		foreach (string badge in new string[] { "timeTrialBadge", "collectAllBadge", "comboScoreBadge", "allLandingsBadge" }) Host.Add<UIRadioBtn>(badge, finish);
+		level.award = LevelPanel("award", finish, false).gameObject;
+		level.award.AddComponent<AudioSource>().playOnAwake = false;
+		level.award.AddComponent<ParticleEmitter>();
+		Host.Add<SimpleSprite>("img", level.award);
+		Host.Obj("divisions", finish).SetActive(false);
+		level.timeText = LevelText("time", finish, "");
+		level.scoreText = LevelText("score", finish, "0");
+		level.highScore = LevelText("levelScore", finish, "0");
+		level.bestScoreText = LevelText("bestScore", finish, "best level score!");
+		level.bestComboText = LevelText("bestCombo", finish, "best combo!");
+		level.bestTimeText = LevelText("bestTime", finish, "best time!");
+		level.bonusText = LevelText("bonus", finish, "+100").gameObject;
+		foreach (GameObject off in new GameObject[] { level.bestScoreText.gameObject, level.bestComboText.gameObject, level.bestTimeText.gameObject, level.bonusText }) off.SetActive(false);
+		level.timetobeat = LevelText("timetobeat", finish, "");
+		level.coinstocollect = LevelText("coinstocollect", finish, "");
+		level.combotoachieve = LevelText("combotoachieve", finish, "");
+		level.targetstoland = LevelText("targetstoland", finish, "");
+		level.nextButton = Host.Button("next", finish, level, "levelSelect").gameObject;
+		level.restartButton = Host.Button("restart", finish, level, "replay").gameObject;
+		Host.Button("levelselect", finish, level, "goLevelSelect");
+		Host.Button("menu", finish, level, "goMenu");
+		Host.Button("store_btn", finish, level, "openStore");
+		Host.Button("leaderboards", finish, level, "openLeaderboards");
+
+		// The objectives panel shown before the start.
+		level.levelStart = LevelPanel("levelStart", root, false);
+		GameObject start = level.levelStart.gameObject;
+		LevelText("Start_Dollars_Text", start, "");
+		Host.Obj("levelPreview", start);
+		Host.Add<SimpleSprite>("img", start);
+		Host.Button("start", start, level, "startLevel").gameObject.SetActive(false);
+		Host.Add<UIActionBtn>("notification", start).gameObject.SetActive(false);
+		level.panelText = LevelText("title", start, "");
+		level.levelID = LevelText("levelID", start, "").gameObject;
+		level.levelNameText = LevelText("levelName", start, "");
+		level.infoText = LevelText("tip", start, "");
+		level.levelStatusText = LevelText("status", start, "");
+		level.timeTrialText = LevelText("timeTrial", start, "");
+		level.collectAllCoinsText = LevelText("collectAllCoins", start, "");
+		level.allLandingsText = LevelText("allLandings", start, "");
+		level.comboScoreText = LevelText("comboScore", start, "");
+		level.bestTimedText = LevelText("bestTime", start, "");
+		level.bestComboScoreText = LevelText("bestCombo", start, "");
+		level.bestLevelScoreText = LevelText("bestLevelScore", start, "");
+		level.money = LevelText("money", start, "");
+		Host.Button("objectives", start, level, "seeObjectives");
+		level.chlSelect = LevelControl<UIRadioBtn>("challenges", start, level, "seeChallenges").gameObject;
+		level.ChallengesList = Host.Add<UIScrollList>("ChallengesList", start);
+
+		// The score, timer, combo and counters.
+		level.interfaceGui = LevelPanel("interfaceGui", root, true);
+		GameObject hud = level.interfaceGui.gameObject;
+		score.scoreTxt = LevelText("Score_Text", hud, "0");
+		score.timerTxt = LevelText("timer", hud, "0:00:00");
+		score.comboTxt = LevelText("combo", hud, "");
+		score.onFireScoreText = LevelText("onFireScore", hud, "");
+		level.collectCoinsText = LevelText("helmets", hud, "");
+		level.targetsText = LevelText("targets", hud, "");
+		level.landingText = player.landingText = LevelText("landing", hud, "");
+		player.acText = LevelText("ac", hud, "");
+		player.fsText = LevelText("fs", hud, "");
+		player.smText = LevelText("sm", hud, "");
+		player.acProgressBar = Host.Add<UIProgressBar>("trickBar", hud);
+		player.wheelieCounterAnimation = Host.Add<PackedSprite>("wheelieCounter", hud);
+		player.wheelieCounterGraphic = player.wheelieCounterAnimation.gameObject;
+		player.onFireGO = Host.Obj("onFire", hud);
+		player.wheelieCounterGraphic.SetActive(false);
+		player.onFireGO.SetActive(false);
+		level.optionsButton = LevelAction("Button_options", hud, level, "optionsClick", false).gameObject;
+		level.optionsButton.SetActive(false);
+
+		// The control buttons, each with guiInput reading its name.
+		level.controlGui = LevelPanel("controlGui", root, true);
+		GameObject pad = level.controlGui.gameObject;
+		player.gui = pad;
+		Transform[] buttons = {
+			LevelAction("Button_Arrow_F", pad, player, "gas", true).transform, LevelAction("Button_Arrow_B", pad, player, "brake", true).transform,
+			LevelAction("Button_F", pad, player, "flipForward", true).transform, LevelAction("Button_B", pad, player, "flipBackward", true).transform,
+			LevelAction("Button_D", pad, null, "", false).transform };
+		Host.Add<PackedSprite>("duck", buttons[4].gameObject);
+		Host.Add<PackedSprite>("duckJump", buttons[4].gameObject);
+		UIActionBtn trick = LevelAction("Trick", pad, player, "playTrick", true);
+		player.trickBtn = trick.gameObject;
+		level.trickText = LevelText("trickText", player.trickBtn, "").gameObject;
+		level.trickTextShadow = LevelText("trickTextShadow", player.trickBtn, "").gameObject;
+		Host.Add<ParticleEmitter>("stars", player.trickBtn);
+		for (int i = 0; i < buttons.Length; i++) buttons[i].localPosition = new Vector3(-60f + 30f * i, -40f, 0f);
+
+		// The options panel (pause), with the lock and tilt toggles.
+		level.optionsPanel = LevelPanel("optionsPanel", root, false);
+		GameObject options = level.optionsPanel.gameObject;
+		Host.Button("resume", options, level, "optionsClick");
+		level.musicIcon = LevelControl<UIStateToggleBtn>("music", options, level, "toggleMusic");
+		level.soundIcon = LevelControl<UIStateToggleBtn>("sound", options, level, "toggleSFX");
+		Host.Button("antialiasing", options, level, "antialiasing");
+		level.qual = LevelText("quality", options, "NOAA");
+		Host.Button("trick", options, level, "toggleTrick");
+		Host.Button("objectives", options, level, "firstPanel");
+		Host.Button("restart", options, level, "replay");
+		Host.Button("levelselect", options, level, "goLevelSelect");
+		Host.Button("menu", options, level, "goMenu");
+		Host.Button("store", options, level, "openStore");
+		foreach (string name in new string[] { "Button_Lock", "Button_Accel_toggle" })
+		{
+			guiInput input = Host.Add<guiInput>(name, options);
+			input.Buttons = buttons;
+			input.gameObject.AddComponent<UIButton>().scriptWithMethodToInvoke = input;
+			input.GetComponent<UIButton>().methodToInvoke = name == "Button_Lock" ? "DragToggle" : "AccelToggle";
+		}
+		level.buttonLock = options.transform.FindChild("Button_Lock").gameObject;
+
+		// Tutorial boards, popups and the award counter.
+		level.tutPanel = player.tutPanel = LevelPanel<UIBistateInteractivePanel>("tutPanel", root, false);
+		GameObject board = level.tutPanel.gameObject;
+		LevelText("text", board, "");
+		board.AddComponent<AudioSource>().playOnAwake = false;
+		level.tutScript = player.tutScript = Host.Fill(board.AddComponent<playNextTut>());
+		level.tutScript.scoreScript = score;
+		GameObject tutorial = LevelPanel("tutorialPanel", root, false).gameObject;
+		foreach (string text in new string[] { "title", "tutorialText" }) LevelText(text, tutorial, "");
+		foreach (string img in new string[] { "img", "img2" }) Host.Add<SimpleSprite>(img, tutorial);
+		Host.Button("close", tutorial, tutorial.AddComponent<turorialClose>(), "closePanel");
+		foreach (string name in new string[] { "HoldtoDuck", "HoldtoFlip" }) Host.Obj("arrow", Host.Obj(name, root));
+		level.pointStars = Host.Add<ParticleEmitter>("PointStars", root).gameObject;
+		UIBistateInteractivePanel popup = LevelPanel<UIBistateInteractivePanel>("messenger", root, false);
+		Host.Add<UIActionBtn>("text", popup.gameObject);
+		Host.Add<SimpleSprite>("icon", popup.gameObject);
+		level.Messenger = popup.gameObject.AddComponent<messenger>();
+		GameObject alert = LevelPanel("Notifications", root, false).gameObject;
+		Notifications notifications = alert.AddComponent<Notifications>();
+		notifications.spriteTitle = LevelText("title", alert, "");
+		notifications.spriteText = LevelText("text", alert, "");
+		notifications.btn1 = Host.Add<UIActionBtn>("btn1", alert);
+		notifications.btn2 = Host.Add<UIActionBtn>("btn2", alert);
+		level.moneyAward = Host.Obj("moneyAward", root).AddComponent<money>();
+		level.moneyAward.awardPanel = LevelPanel("awardPanel", level.moneyAward.gameObject, false);
+		level.moneyAward.awesomeText = Host.Add<UIActionBtn>("awesomes", level.moneyAward.awardPanel.gameObject);
+		level.moneyAward.tutPanel = level.tutPanel;
+		level.moneyAward.tutScript = level.tutScript;
+		Host.Fill(level.moneyAward);
+
+		// Scene pieces the level moves: the gate, the start light and the friend board.
+		level.gate = Host.Obj("gate", null);
+		level.Max_Low = Host.Obj("Max_Low", null);
+		Animation light = level.Max_Low.AddComponent<Animation>();
+		light.playAutomatically = false;
+		light.AddClip(Clip("StartAnim", 3f, null), "StartAnim");
+		level.friendBoard = Host.Obj("friendBoard", null).transform;
+		Host.Add<SimpleSprite>("imgFriend", level.friendBoard.gameObject);
+		LevelRenderer(Host.Obj("polySurface3", level.friendBoard.gameObject));
+		Host.Obj("FriendBoard2", level.friendBoard.gameObject);
+		level.friendBoard.position = new Vector3(-266f, 0f, 6.65f);
+		level.leaderPanel = LevelPanel("leaderPanel", root, false);
+		level.fbpanel = LevelPanel("fbpanel", root, false);
+		level.friendOutcomePanel = LevelPanel("friendOutcomePanel", root, false);
+		Host.Fill(level);
+		Host.Fill(player);
+		foreach (guiInput input in root.GetComponentsInChildren<guiInput>(true))
+		{
+			input.tutPanel = level.tutPanel;
+			input.tutScript = level.tutScript;
+		}
+		return level;
+	}
+
+	static SpriteText LevelText(string name, GameObject parent, string text)
+	{
+		SpriteText t = Host.Add<SpriteText>(name, parent);
+		t.Text = text;
+		return t;
+	}
+
+	static UIPanel LevelPanel(string name, GameObject parent, bool showing)
+	{
+		return LevelPanel<UIPanel>(name, parent, showing);
+	}
+
+	static T LevelPanel<T>(string name, GameObject parent, bool showing) where T : UIPanelBase
+	{
+		T panel = Host.Add<T>(name, parent);
+		panel.showing = showing;
+		return panel;
+	}
+
+	// A control button with guiInput; a repeating one sends its method every frame while held.
+	static UIActionBtn LevelAction(string name, GameObject parent, MonoBehaviour target, string method, bool repeat)
+	{
+		UIActionBtn b = LevelControl<UIActionBtn>(name, parent, target, method);
+		b.repeat = repeat;
+		b.gameObject.AddComponent<guiInput>();
+		return b;
+	}
+
+	static T LevelControl<T>(string name, GameObject parent, MonoBehaviour target, string method) where T : AutoSpriteControlBase
+	{
+		T b = Host.Add<T>(name, parent);
+		b.scriptWithMethodToInvoke = target;
+		b.methodToInvoke = method;
+		return b;
+	}
+
+	static WheelCollider LevelWheel(string name, GameObject body, float z)
+	{
+		WheelCollider wheel = Host.Add<WheelCollider>(name, body);
+		wheel.transform.localPosition = new Vector3(0f, -0.5f, z);
+		return wheel;
+	}
+
+	static void LevelRenderer(GameObject go)
+	{
+		go.AddComponent<MeshRenderer>().material = new Material((Shader)null);
+	}
+
+	// An inactive template kept out of the scene.
+	static GameObject LevelAsset(string path)
+	{
+		GameObject go = new GameObject(path.Substring(path.LastIndexOf('/') + 1));
+		Engine.RegisterAsset(path, go);
+		return go;
+	}
+
+	// The ground and the pieces a rider can hit (Ark1, Cube, cone, a Tube's wall).
+	static void LevelCourse(string path)
+	{
+		GameObject course = LevelAsset(path);
+		Host.Obj("ground", course).AddComponent<MeshCollider>();
+		foreach (string part in new string[] { "Ark1", "Cube", "cone" }) Host.Obj(part, course).AddComponent<BoxCollider>();
+		Host.Obj("wall", Host.Obj("pipe", Host.Obj("Tube", course))).AddComponent<BoxCollider>();
+	}
+
+	// A level object as the editor places it: a root with the editor's collider (dropped when played) and its
+	// "object" child, plus the triggers and scripts its type has.
+	static void LevelObject(string type)
+	{
+		GameObject go = LevelAsset("LevelObjects/" + type);
+		go.AddComponent<BoxCollider>();
+		GameObject part = Host.Obj("object", go);
+		switch (type)
+		{
+		case "FinishLine":
+			go.AddComponent<BoxCollider>().isTrigger = true;
+			go.AddComponent<AudioSource>().playOnAwake = false;
+			Host.Fill(go.AddComponent<endLine>());
+			break;
+		case "Coin":
+			part.AddComponent<SphereCollider>().isTrigger = true;
+			part.AddComponent<AudioSource>().playOnAwake = false;
+			part.AddComponent<objPickup>();
+			Host.Obj("helmet", part);
+			Host.Add<ParticleEmitter>("stars", go);
+			break;
+		case "Target":
+			part.AddComponent<BoxCollider>().isTrigger = true;
+			part.AddComponent<AudioSource>().playOnAwake = false;
+			part.AddComponent<targetHit>();
+			Host.Add<ParticleEmitter>("stars", part);
+			break;
+		case "Dollar":
+			go.AddComponent<SphereCollider>().isTrigger = true;
+			go.AddComponent<dollarPickup>();
+			break;
+		case "CheckPoint":
+			go.AddComponent<BoxCollider>().isTrigger = true;
+			GameObject flag = Host.Obj("flag", part);
+			LevelRenderer(flag);
+			go.AddComponent<checkpointScript>().checkpointMaterial = flag;
+			break;
+		case "Hammer":
+		case "Hammers":
+		case "Elevator":
+		case "ElevatorDown":
+			Animation anim = part.AddComponent<Animation>();
+			anim.clip = Clip(type.StartsWith("Elevator") ? "ElevatorAnim" : "hammer", 2f, null);
+			anim.playAutomatically = false;
+			anim.wrapMode = WrapMode.Loop;
+			Host.Obj(type == "Hammers" ? "Hammer" : type, part).AddComponent<BoxCollider>();
+			break;
+		case "boxes":
+		case "obstacle":
+		case "Cone2":
+			part.AddComponent<BoxCollider>();
+			part.AddComponent<Rigidbody>();
+			break;
+		case "Flame":
+			go.AddComponent<BoxCollider>().isTrigger = true;
+			break;
+		case "Spikes":
+		case "Saw":
+		case "Bomb":
+			part.AddComponent<BoxCollider>().isTrigger = true;
+			break;
+		}
+	}
+}
