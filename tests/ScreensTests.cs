@@ -258,9 +258,10 @@ public class ScreensTests
 		Assert.Contains("Notifications (panel in)\n  title text=\"Exit Game\"\n  text text=\"Sure?\"\n  btn1 [UIActionBtn NORMAL \"Yes\"]\n  btn2 [UIActionBtn NORMAL \"No\"]", Harness.Run("wait 0.31", "show Notifications"));
 		Assert.Contains("Notifications (panel out)", Harness.Run("tap Notifications/btn1", "wait 0.31", "show Notifications"));
 
-		string shown = Harness.Run("wait 1");
+		Harness.Run("wait 1");
 		WWW.WaitAll(6000);
-		Assert.Contains("DEBUG: error loading pic from FB", shown + Harness.Run("frames 2"));
+		Harness.Run("frames 2");
+		Assert.Contains("DEBUG: error loading pic from FB", Harness.Output);
 		Assert.Equal(40f, picture.GetComponent<SimpleSprite>().width);
 	}
 
