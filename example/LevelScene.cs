@@ -25,6 +25,7 @@ public static partial class Scenes
 			LevelCourse("courses/" + course + "_low");
 		}
 		foreach (string type in levelObjectTypes) LevelObject(type);
+		foreach (string img in new string[] { "duck", "jump" }) Engine.RegisterAsset("tutorialImages/" + img, new Texture2D(4, 4));
 		GameObject ragdoll = LevelAsset("ragdoll");
 		ragdoll.AddComponent<Rigidbody>();
 		LevelRenderer(ragdoll);
@@ -41,6 +42,7 @@ public static partial class Scenes
 		Host.Obj("lost", challenge);
 		Host.Obj("won", challenge);
 		LevelAsset("skidmark");
+		LevelOnlineItems();
 		foreach (string helmet in new string[] { "HelmetRed", "HelmetThunder", "HelmetFireRed", "HelmetSpeed", "HelmetFireBlack", "HelmetArmy", "RugbyHelmet", "HelmetGreek", "HelmetCross", "HelmetSkeleton" })
 			LevelAsset("items/" + helmet).AddComponent<SphereCollider>();
 	}
@@ -276,9 +278,7 @@ public static partial class Scenes
 		LevelRenderer(Host.Obj("polySurface3", level.friendBoard.gameObject));
 		Host.Obj("FriendBoard2", level.friendBoard.gameObject);
 		level.friendBoard.position = new Vector3(-266f, 0f, 6.65f);
-		level.leaderPanel = LevelPanel("leaderPanel", root, false);
-		level.fbpanel = LevelPanel("fbpanel", root, false);
-		level.friendOutcomePanel = LevelPanel("friendOutcomePanel", root, false);
+		LevelOnline(level, root);
 		Host.Fill(level);
 		Host.Fill(player);
 		foreach (guiInput input in root.GetComponentsInChildren<guiInput>(true))
@@ -287,6 +287,65 @@ public static partial class Scenes
 			input.tutScript = level.tutScript;
 		}
 		return level;
+	}
+
+	// The finish panel's challenge buttons, the friends panel (not playing / playing / Game Center lists and their tabs),
+	// the friends leaderboard and the friend challenge outcome (return and keep are one group, hidden when there is no choice).
+	static void LevelOnline(levelLoad level, GameObject root)
+	{
+		GameObject finish = level.finishPanel.gameObject;
+		level.challenge_btn = Host.Button("challenge", finish, level, "challengeList").gameObject;
+		Host.Button("challengeDemo", finish, level, "showDemoList");
+		level.fbpanel = LevelPanel("fbpanel", root, false);
+		GameObject fb = level.fbpanel.gameObject;
+		level.control = Host.Add<UIScrollList>("notPlayingList", fb);
+		level.control2 = Host.Add<UIScrollList>("playingList", fb);
+		level.control3 = Host.Add<UIScrollList>("gameCenterList", fb);
+		level.notPlayingBtn = LevelControl<UIRadioBtn>("notPlaying", fb, level, "showNotPlaying");
+		level.playingBtn = LevelControl<UIRadioBtn>("playing", fb, level, "showPlaying");
+		level.gcBtn = LevelControl<UIRadioBtn>("gameCenter", fb, level, "showgamecenterfriends");
+		level.randomNotification = LevelText("strangersLeft", fb, "");
+		Buttons(level.fbpanel, level, "challengeRandom closeFBpanel");
+		level.itemTab = (GameObject)Resources.Load("friendItem");
+		level.challengeItem = (GameObject)Resources.Load("levelChallengeItem");
+
+		level.leaderPanel = LevelPanel("leaderPanel", root, false);
+		GameObject board = level.leaderPanel.gameObject;
+		level.friendsLeague = Host.Add<UIScrollList>("friendsLeague", board);
+		LevelText("Type", board, "Scores");
+		level.globalRank = LevelText("globalRank", board, "");
+		Buttons(level.leaderPanel, level, "byScore byTimes closeLeaderboards");
+		level.item = (GameObject)Resources.Load("leaderItem");
+
+		level.friendOutcomePanel = LevelPanel("friendOutcomePanel", root, false);
+		GameObject outcome = level.friendOutcomePanel.gameObject;
+		level.friendOutcomeTitle = LevelText("title", outcome, "");
+		level.friendOutcomeScores = LevelText("scores", outcome, "");
+		level.rewardOutcome = LevelText("reward", outcome, "");
+		level.returnChallenge = Host.Obj("returnChallenge", outcome);
+		Host.Button("return", level.returnChallenge, level, "returnChallengeMethod");
+		Host.Button("keep", level.returnChallenge, level, "proceedToLevelFinish");
+	}
+
+	// The list items the online pieces fill: a friend to challenge, a challenge waiting, a leaderboard row.
+	static void LevelOnlineItems()
+	{
+		GameObject friend = LevelAsset("friendItem");
+		friend.AddComponent<UIListItemContainer>();
+		Host.Add<UIActionBtn>("chalenge_btn", friend).Text = "Challenge";
+		Host.Add<SpriteText>("name", friend);
+		GameObject waiting = LevelAsset("levelChallengeItem");
+		waiting.AddComponent<UIListItemContainer>();
+		Host.Add<UIRadioBtn>("accepted", waiting);
+		Host.Add<UIActionBtn>("x_Back", waiting);
+		foreach (string text in new string[] { "name", "score" }) Host.Add<SpriteText>(text, waiting);
+		LevelRenderer(Host.Add<SimpleSprite>("img", waiting).gameObject);
+		Host.Add<SimpleSprite>("imgp", waiting);
+		GameObject row = LevelAsset("leaderItem");
+		row.AddComponent<UIListItemContainer>();
+		foreach (string text in new string[] { "rank", "name", "score" }) Host.Add<SpriteText>(text, row);
+		foreach (string divider in new string[] { "divider", "divider2" }) Host.Obj(divider, row);
+		foreach (string img in new string[] { "img", "imgp" }) Host.Add<SimpleSprite>(img, row);
 	}
 
 	static SpriteText LevelText(string name, GameObject parent, string text)
@@ -345,13 +404,28 @@ public static partial class Scenes
 		return go;
 	}
 
-	// The ground and the pieces a rider can hit (Ark1, Cube, cone, a Tube's wall).
+	// The ground and the pieces a rider can hit (Ark1, Cube, cone, a Tube's wall), the trigger before the arch and,
+	// on the beach, the tutorial boxes the bike's frame enters.
 	static void LevelCourse(string path)
 	{
 		GameObject course = LevelAsset(path);
 		Host.Obj("ground", course).AddComponent<MeshCollider>();
 		foreach (string part in new string[] { "Ark1", "Cube", "cone" }) Host.Obj(part, course).AddComponent<BoxCollider>();
 		Host.Obj("wall", Host.Obj("pipe", Host.Obj("Tube", course))).AddComponent<BoxCollider>();
+		Host.Obj("obstacleTrigger", course).AddComponent<BoxCollider>().isTrigger = true;
+		if (!path.StartsWith("courses/beach")) return;
+		LevelTutorial("tutorialDuck", course, 41, "duck", "");
+		LevelTutorial("tutorialJump", course, 44, "duck", "jump");
+	}
+
+	static void LevelTutorial(string name, GameObject course, int textid, string img, string img2)
+	{
+		GameObject box = Host.Obj(name, course);
+		box.AddComponent<BoxCollider>().isTrigger = true;
+		tutorialTrigger tutorial = box.AddComponent<tutorialTrigger>();
+		tutorial.textid = textid;
+		tutorial.imgName = img;
+		tutorial.imgName2 = img2;
 	}
 
 	// A level object as the editor places it: a root with the editor's collider (dropped when played) and its
