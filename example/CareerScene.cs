@@ -83,6 +83,23 @@ public static partial class Scenes
 		script.facebookScript = Host.Add<facebookFriendLists>("facebookScript", null);
 		script.facebookScript.Messenger = msg;
 		script.facebookScript.fbpanel = script.friendlist;
+		// The friends panel: not playing / playing lists with their tabs, the random challenge, the award it pays.
+		facebookFriendLists fb = script.facebookScript;
+		GameObject friends = script.friendlist.gameObject;
+		fb.control = Host.Add<UIScrollList>("notPlayingList", friends);
+		fb.control2 = Host.Add<UIScrollList>("playingList", friends);
+		fb.control3 = Host.Add<UIScrollList>("gameCenterList", friends);
+		fb.notPlayingBtn = Host.Add<UIRadioBtn>("notPlaying", friends);
+		fb.notPlayingBtn.scriptWithMethodToInvoke = fb;
+		fb.notPlayingBtn.methodToInvoke = "showNotPlaying";
+		fb.playingBtn = Host.Add<UIRadioBtn>("playing", friends);
+		fb.playingBtn.scriptWithMethodToInvoke = fb;
+		fb.playingBtn.methodToInvoke = "showPlaying";
+		fb.randomNotification = Host.Add<SpriteText>("strangersLeft", friends);
+		Host.Button("challengeRandom", friends, fb, "challengeRandom");
+		Host.Button("closeFBpanel", friends, script, "closeFBpanel");
+		fb.itemTab = (GameObject)Resources.Load("friendItem");
+		fb.moneyAward = Host.Fill(Host.Add<money>("moneyAward", null));
 		Host.Fill(script.facebookScript);
 		Host.Fill(script);
 	}

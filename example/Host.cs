@@ -20,9 +20,14 @@ public static class Host
 		Frames(2);
 	}
 
+	// Each frame gives the replies under way up to a frame's real time, as a device would.
 	public static void Frames(int n)
 	{
-		for (int i = 0; i < n; i++) Engine.Frame();
+		for (int i = 0; i < n; i++)
+		{
+			Engine.Frame();
+			WWW.WaitAll(16);
+		}
 	}
 
 	public static void Wait(float seconds)

@@ -29,6 +29,7 @@ public static partial class Scenes
 		challenge.AddComponent<UIListItemContainer>();
 		Host.Add<SimpleSprite>("img", challenge);
 		Host.Add<SpriteText>("name", challenge);
+		Host.Add<UIButton>("select", challenge);
 	}
 
 	// menuFunctions sits on the main camera, which slides between the main view (x -4.5) and the "more" view (x 13).

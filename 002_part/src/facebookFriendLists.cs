@@ -226,7 +226,6 @@ public class facebookFriendLists : MonoBehaviour {
 				fbpanel.Dismiss();
 				Messenger.message(1, "Your challenge has been sent to your friend.");
 				FlurryBinding.logEvent("ChallengedFriend",false);
-				GameData.dollarsGot += 20;
 				moneyAward.awardMoney(20,false);
 				//add a check for permissions		
 				friend = challengiee;
