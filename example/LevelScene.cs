@@ -12,8 +12,15 @@ public static partial class Scenes
 		Engine.RegisterScene("levelHUB", delegate
 		{
 			CameraControl follow = LevelCamera();
+			follow.gameObject.AddComponent<CrystalSlimline>();
+			follow.gameObject.AddComponent<HUDFPS1>();
 			PlayerScript player = Bike();
 			follow.target = player.transform;
+			// Low detail for every device, set (in Awake) before levelLoad.Start loads the course.
+			GameObject detail = Host.Obj("performance", null);
+			detail.SetActive(false);
+			detail.AddComponent<performance>().shadowProjector = Host.Obj("shadowProjector", detail);
+			detail.SetActive(true);
 			LevelLoader(player);
 			GameObject ceiling = Host.Obj("Ceiling", null);
 			ceiling.AddComponent<BoxCollider>();
@@ -84,6 +91,19 @@ public static partial class Scenes
 			player.biker.AddClip(Clip(clip, 0.5f, null), clip);
 		player.biker.AddClip(Clip("RotationAir", 14.4f, null), "RotationAir");
 		player.biker.AddClip(Clip("RotationGround", 14.4f, null), "RotationGround");
+		// The rider's face blinks and shows the expressions faceAnimations sets on the biker's animation events.
+		GameObject face = Host.Obj("face", player.bikerGO);
+		LevelRenderer(face);
+		blink eyes = face.AddComponent<blink>();
+		eyes.materials = System.Array.ConvertAll("open blink wink mouthO wideMouth angry".Split(' '), look => new Texture2D(4, 4) { name = look });
+		player.bikerGO.AddComponent<AudioSource>().playOnAwake = false;
+		faceAnimations expressions = Host.Fill(player.bikerGO.AddComponent<faceAnimations>());
+		expressions.faceAnimationsTarget = eyes;
+		foreach (AudioSource voice in new AudioSource[] { expressions.almostFall, expressions.whistle1, expressions.whistle2 })
+		{
+			voice.playOnAwake = false;
+			voice.clip = new AudioClip { name = voice.name };
+		}
 		GameObject hips = player.bikerGO;
 		foreach (string part in "group1/pasted__group/pasted__pasted__Character1_Reference/Max_Hips".Split('/')) hips = Host.Obj(part, hips);
 		LevelRenderer(hips);
@@ -98,6 +118,7 @@ public static partial class Scenes
 		sound.engineSource.loop = true;
 		sound.engineSource.playOnAwake = false;
 		body.AddComponent<slideControls>();
+		body.AddComponent<ignoreWheels>();
 		body.transform.position = new Vector3(0f, 0.5f, 0f);
 		body.transform.eulerAngles = new Vector3(0f, 90f, 0f);
 		return player;
@@ -155,6 +176,7 @@ public static partial class Scenes
 		GameObject start = level.levelStart.gameObject;
 		LevelText("Start_Dollars_Text", start, "");
 		Host.Obj("levelPreview", start);
+		Host.Add<PackedSprite>("curtain", start).gameObject.AddComponent<fadeto>();
 		Host.Add<SimpleSprite>("img", start);
 		Host.Button("start", start, level, "startLevel").gameObject.SetActive(false);
 		Host.Add<UIActionBtn>("notification", start).gameObject.SetActive(false);
@@ -218,8 +240,8 @@ public static partial class Scenes
 		level.optionsPanel = LevelPanel("optionsPanel", root, false);
 		GameObject options = level.optionsPanel.gameObject;
 		Host.Button("resume", options, level, "optionsClick");
-		level.musicIcon = LevelControl<UIStateToggleBtn>("music", options, level, "toggleMusic");
-		level.soundIcon = LevelControl<UIStateToggleBtn>("sound", options, level, "toggleSFX");
+		level.musicIcon = Stretcher(LevelControl<UIStateToggleBtn>("music", options, level, "toggleMusic"), "Music");
+		level.soundIcon = Stretcher(LevelControl<UIStateToggleBtn>("sound", options, level, "toggleSFX"), "Sound");
 		Host.Button("antialiasing", options, level, "antialiasing");
 		level.qual = LevelText("quality", options, "NOAA");
 		Host.Button("trick", options, level, "toggleTrick");
@@ -267,12 +289,14 @@ public static partial class Scenes
 		level.moneyAward.tutScript = level.tutScript;
 		Host.Fill(level.moneyAward);
 
-		// Scene pieces the level moves: the gate, the start light and the friend board.
+		// Scene pieces the level moves: the gate, the start light (the bike roars as it ends) and the friend board.
 		level.gate = Host.Obj("gate", null);
 		level.Max_Low = Host.Obj("Max_Low", null);
 		Animation light = level.Max_Low.AddComponent<Animation>();
 		light.playAutomatically = false;
-		light.AddClip(Clip("StartAnim", 3f, null), "StartAnim");
+		light.AddClip(Clip("StartAnim", 3f, "playRoarSound"), "StartAnim");
+		level.Max_Low.AddComponent<AudioSource>().playOnAwake = false;
+		level.Max_Low.AddComponent<playRoar>();
 		level.friendBoard = Host.Obj("friendBoard", null).transform;
 		Host.Add<SimpleSprite>("imgFriend", level.friendBoard.gameObject);
 		LevelRenderer(Host.Obj("polySurface3", level.friendBoard.gameObject));
@@ -334,6 +358,10 @@ public static partial class Scenes
 		friend.AddComponent<UIListItemContainer>();
 		Host.Add<UIActionBtn>("chalenge_btn", friend).Text = "Challenge";
 		Host.Add<SpriteText>("name", friend);
+		GameObject picture = Host.Obj("picture", friend);
+		LevelRenderer(picture);
+		picture.AddComponent<SimpleSprite>();
+		picture.AddComponent<imageLoading>();
 		GameObject waiting = LevelAsset("levelChallengeItem");
 		waiting.AddComponent<UIListItemContainer>();
 		Host.Add<UIRadioBtn>("accepted", waiting);
@@ -404,8 +432,8 @@ public static partial class Scenes
 		return go;
 	}
 
-	// The ground and the pieces a rider can hit (Ark1, Cube, cone, a Tube's wall), the trigger before the arch and,
-	// on the beach, the tutorial boxes the bike's frame enters.
+	// The ground and the pieces a rider can hit (Ark1, Cube, cone, a Tube's wall), the trigger before the arch, the
+	// scenery props and, on the beach, the tutorial boxes the bike's frame enters.
 	static void LevelCourse(string path)
 	{
 		GameObject course = LevelAsset(path);
@@ -413,9 +441,40 @@ public static partial class Scenes
 		foreach (string part in new string[] { "Ark1", "Cube", "cone" }) Host.Obj(part, course).AddComponent<BoxCollider>();
 		Host.Obj("wall", Host.Obj("pipe", Host.Obj("Tube", course))).AddComponent<BoxCollider>();
 		Host.Obj("obstacleTrigger", course).AddComponent<BoxCollider>().isTrigger = true;
+		CourseProps(course);
 		if (!path.StartsWith("courses/beach")) return;
 		LevelTutorial("tutorialDuck", course, 41, "duck", "");
 		LevelTutorial("tutorialJump", course, 44, "duck", "jump");
+	}
+
+	// A box whose caps fly off when the frame enters, a net that stops bodies, the 360 tank turned by the frame
+	// entering its left or right trigger, a billboard.
+	static void CourseProps(GameObject course)
+	{
+		capsOff box = LevelTrigger<capsOff>("capsBox", course);
+		box.gameObject.AddComponent<Rigidbody>().useGravity = false;
+		box.caps = new Rigidbody[] { Host.Add<Rigidbody>("cap1", course), Host.Add<Rigidbody>("cap2", course) };
+		box.caps[0].useGravity = box.caps[1].useGravity = false;
+		LevelTrigger<levelNet>("net", course);
+		Tank_360 tank = Host.Add<Tank_360>("tank360", course);
+		Animation turn = tank.gameObject.AddComponent<Animation>();
+		foreach (string clip in new string[] { "tank360AnimRight", "Tank360AnimLeft" }) turn.AddClip(Clip(clip, 2f, null), clip);
+		TriggerLeft360 left = LevelTrigger<TriggerLeft360>("TriggerLeft360", course);
+		left.mover = tank.gameObject;
+		left.either = tank.transform;
+		left.bridge = tank;
+		TriggerRight360 right = LevelTrigger<TriggerRight360>("TriggerRight360", course);
+		right.mover = tank.gameObject;
+		right.either = tank.transform;
+		right.bridge = tank;
+		Host.Obj("billboard", course).AddComponent<billboard>();
+	}
+
+	static T LevelTrigger<T>(string name, GameObject parent) where T : Component
+	{
+		T script = Host.Add<T>(name, parent);
+		script.gameObject.AddComponent<BoxCollider>().isTrigger = true;
+		return script;
 	}
 
 	static void LevelTutorial(string name, GameObject course, int textid, string img, string img2)

@@ -39,6 +39,7 @@ public static partial class Scenes
 		cam.tag = "MainCamera";
 		cam.transform.position = new Vector3(-4.5f, 9f, 18.3f);
 		cam.AddComponent<Camera>();
+		cam.AddComponent<CrystalSlimline>();
 		AudioSource music = cam.AddComponent<AudioSource>();
 		music.playOnAwake = false;
 		music.loop = true;
@@ -67,10 +68,14 @@ public static partial class Scenes
 		foreach (string method in "backPress openLeaderboards openAchievements editor rateUs openOfferWall".Split(' ')) Host.Button(method, m2, menu, method);
 		menu.maxCharacter = Host.Button("maxCharacter", m2, menu, "touchMax").gameObject;
 		menu.maxCharacter.AddComponent<Animation>().AddClip(Clip("pushed", 1f, null), "pushed");
+		// Game Center's button is for other platforms: hidden here, the leaderboards' label names Google Play.
+		actionsIfDroid droid = Host.Button("gameCenter", m2, menu, "openAchievements").gameObject.AddComponent<actionsIfDroid>();
+		droid.changeText = Host.Add<SpriteText>("label", m2.transform.Find("openLeaderboards").gameObject);
+		droid.to = "Google Play";
 
 		menu.options = Panel("options", false);
-		menu.musicIcon = Toggle("toggleMusic", menu.options.gameObject, menu);
-		menu.soundIcon = Toggle("toggleSFX", menu.options.gameObject, menu);
+		menu.musicIcon = Stretcher(Toggle("toggleMusic", menu.options.gameObject, menu), "Music");
+		menu.soundIcon = Stretcher(Toggle("toggleSFX", menu.options.gameObject, menu), "Sound");
 		Buttons(menu.options, menu, "closeOptions openEULA restoreUnlock");
 		menu.eulaPanel = Panel("eulaPanel", false);
 		Buttons(menu.eulaPanel, menu, "closeEULA linkEULA linkPolicy linkTerms");
@@ -223,6 +228,14 @@ public static partial class Scenes
 		b.scriptWithMethodToInvoke = target;
 		b.methodToInvoke = name;
 		return b;
+	}
+
+	// An options toggle with its text, its paper fitting the text.
+	static UIStateToggleBtn Stretcher(UIStateToggleBtn toggle, string text)
+	{
+		Host.Add<SpriteText>("text", toggle.gameObject).Text = text;
+		toggle.gameObject.AddComponent<stretcherToggle>();
+		return toggle;
 	}
 
 	// A store list; all but the first tab's start hidden.

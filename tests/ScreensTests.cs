@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 
 // J23–J27: level props, rider face, fame chart, screen helpers, bike prototype and mesh merge. Props, face and helpers
-// sit on blank objects built here with what each script reads (their scenes belong to other files).
+// sit first on blank objects built here with what each script reads, then are seen where the scenes place them.
 public class ScreensTests
 {
 	[Fact]
@@ -76,6 +76,12 @@ public class ScreensTests
 		Assert.Contains("end2 (particles 100)", end);
 		Harness.Run("wait 5.1");
 		Assert.Equal(0, BoomPlayed());
+
+		Harness.Begin("Menu");
+		string course = Harness.Run("load levelHUB", "wait 1", "enter capsBox MainBody/frame", "enter TriggerLeft360 frame", "enter net MainBody", "show");
+		Assert.Contains("  capsBox (body velocity (0.0, 0.0, 0.0) spin (0.0, 0.0, 0.0) kinematic) at (0.0, 2.0, 0.0)\n", course);
+		Assert.Contains("  tank360 (playing tank360AnimRight)\n", course);
+		Assert.Contains("MainBody (body velocity (0.0, 0.0, 0.0) spin (0.0, 0.0, 0.0) kinematic asleep)", course);
 	}
 
 	[Fact]
@@ -110,6 +116,13 @@ public class ScreensTests
 
 		bike.animation.Play("start");
 		Assert.Contains("bike (one-shot motoRoar) volume 0.2", Harness.Run("wait 1.1", "show bike"));
+
+		Harness.Begin("Menu");
+		string shown = Harness.Run("load levelHUB", "wait 1", "tap start", "wait 3.1", "show");
+		Assert.Matches(@"\nbeach_low\(Clone\)\n(  .*\n)*  billboard\n    banner[1-5]\(Clone\) at ", shown);
+		Assert.Contains("Max_Low (one-shot motoRoar) volume 0.2", shown);
+		Assert.Contains("performance\n  shadowProjector (inactive)\n", shown);
+		Assert.Contains("layers 10 and 11 do not collide", shown);
 	}
 
 	[Fact]
@@ -152,6 +165,10 @@ public class ScreensTests
 		Assert.False(rider.almostFall.isPlaying || rider.whistle1.isPlaying || rider.whistle2.isPlaying);
 		Assert.Contains("rider (one-shot oooU) volume 0.2", Harness.Run("send rider playOooU", "show rider"));
 		Assert.Contains("rider (one-shot ilikeit)\n", Harness.Run("send rider ilkeit", "show rider"));
+
+		Harness.Begin("Menu");
+		string biker = Harness.Run("load levelHUB", "wait 1", "send MainBody/biker angryOpen", "send MainBody/biker playAlmostFall", "frames 1", "show MainBody/biker");
+		Assert.Contains("  face texture=angry\n  almostFall (sound almostFall)\n", biker);
 	}
 
 	[Fact]
@@ -219,6 +236,17 @@ public class ScreensTests
 		string shown = Harness.Run("wait 2", "show");
 		Assert.Contains("curtain colour " + Color.black, shown);
 		Assert.Contains("label \"60.00\"", shown);
+
+		Harness.Begin("Menu");
+		GameData.languageSelected = "de";
+		string menu = Harness.Run("orient Portrait", "show");
+		Assert.Contains("screen Portrait\n", menu);
+		Assert.Contains("  openLeaderboards [UIButton NORMAL]\n    label text=\"Google Play\"", menu);
+		Assert.Contains("  gameCenter (inactive)", menu);
+		Assert.Equal(7f, GameObject.Find("toggleMusic").GetComponent<UIStateToggleBtn>().width);
+		string level = Harness.Run("load levelHUB", "wait 2", "show");
+		Assert.Contains("curtain colour " + Color.black, level);
+		Assert.Contains("label \"60.00\"", level);
 	}
 
 	[Fact]
@@ -237,13 +265,6 @@ public class ScreensTests
 		alert.spriteText = Host.Add<SpriteText>("text", box);
 		alert.btn1 = Host.Add<UIActionBtn>("btn1", box);
 		alert.btn2 = Host.Add<UIActionBtn>("btn2", box);
-		GameData.debug = true;
-		UIListItemContainer friend = Host.Add<UIListItemContainer>("friend", null);
-		friend.data = "1234";
-		GameObject picture = Host.Obj("picture", friend.gameObject);
-		picture.AddComponent<MeshRenderer>().material = new Material((Shader)null);
-		picture.AddComponent<SimpleSprite>().SetSize(40f, 40f);
-		picture.AddComponent<imageLoading>();
 		Harness.Run("frames 1");
 
 		msg.message(1, "Hello");
@@ -258,11 +279,14 @@ public class ScreensTests
 		Assert.Contains("Notifications (panel in)\n  title text=\"Exit Game\"\n  text text=\"Sure?\"\n  btn1 [UIActionBtn NORMAL \"Yes\"]\n  btn2 [UIActionBtn NORMAL \"No\"]", Harness.Run("wait 0.31", "show Notifications"));
 		Assert.Contains("Notifications (panel out)", Harness.Run("tap Notifications/btn1", "wait 0.31", "show Notifications"));
 
-		Harness.Run("wait 1");
+		Harness.Begin("Menu");
+		Harness.Run("load levelHUB", "wait 1", "tap start", "wait 4");
+		GameData.debug = true;
+		GameData.FBFriendsPlaying = new System.Collections.Generic.List<GameData.facebookFriend> { new GameData.facebookFriend("1234", "Ann") };
+		Harness.Run("tap finishPanel/challenge", "wait 1.1");
 		WWW.WaitAll(6000);
 		Harness.Run("frames 2");
 		Assert.Contains("DEBUG: error loading pic from FB", Harness.Output);
-		Assert.Equal(40f, picture.GetComponent<SimpleSprite>().width);
 	}
 
 	[Fact]
