@@ -111,35 +111,42 @@ public static class Host
 		return go;
 	}
 
-	// Roots by name, then children by name; a number under a list is its item. An unknown first name is
-	// looked up anywhere in the scene.
+	// Roots by name, then children by name; a number under a list is its item; "name#k" is the k-th (from 0)
+	// of several so named. An unknown first name is looked up anywhere in the scene.
 	public static GameObject Find(string path)
 	{
 		string[] parts = path.Split('/');
-		Transform t = null;
-		foreach (GameObject root in Engine.Roots) if (root.name == parts[0]) { t = root.transform; break; }
-		if (t == null) t = Deep(parts[0]);
+		List<Transform> roots = new List<Transform>();
+		foreach (GameObject root in Engine.Roots) roots.Add(root.transform);
+		Transform t = Pick(roots, parts[0]);
+		if (t == null) t = Pick(Everything(), parts[0]);
 		for (int i = 1; t != null && i < parts.Length; i++)
 		{
 			int index;
 			UIScrollList list = t.GetComponent<UIScrollList>();
+			List<Transform> children = new List<Transform>();
+			foreach (Transform c in t) children.Add(c);
 			if (list != null && int.TryParse(parts[i], out index)) t = list.GetItem(index).transform;
-			else t = t.Find(parts[i]);
+			else t = Pick(children, parts[i]);
 		}
 		return t == null ? null : t.gameObject;
 	}
 
-	static Transform Deep(string name)
+	static Transform Pick(List<Transform> candidates, string part)
 	{
-		Stack<Transform> todo = new Stack<Transform>();
-		foreach (GameObject root in Engine.Roots) todo.Push(root.transform);
-		while (todo.Count > 0)
-		{
-			Transform t = todo.Pop();
-			if (t.name == name) return t;
-			foreach (Transform c in t) todo.Push(c);
-		}
+		int k = 0, mark = part.LastIndexOf('#');
+		if (mark > 0 && int.TryParse(part.Substring(mark + 1), out k)) part = part.Substring(0, mark);
+		foreach (Transform t in candidates) if (t.name == part && k-- == 0) return t;
 		return null;
+	}
+
+	// Every object of the scene, parents before children.
+	static List<Transform> Everything()
+	{
+		List<Transform> all = new List<Transform>();
+		foreach (GameObject root in Engine.Roots) all.Add(root.transform);
+		for (int i = 0; i < all.Count; i++) foreach (Transform c in all[i]) all.Add(c);
+		return all;
 	}
 
 	public static void Show(string path)
