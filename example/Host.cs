@@ -38,7 +38,11 @@ public static class Host
 	public static void RunAll(TextReader reader)
 	{
 		string line;
-		while (!quit && (line = reader.ReadLine()) != null) Run(line);
+		while (!quit && (line = reader.ReadLine()) != null)
+		{
+			try { Run(line); }
+			catch (Exception e) when (e is ArgumentException || e is FormatException || e is IndexOutOfRangeException) { Console.WriteLine(e.Message); }
+		}
 	}
 
 	public static void Run(string line)
