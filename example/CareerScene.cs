@@ -47,17 +47,8 @@ public static partial class Scenes
 	static void LevelSelect()
 	{
 		Host.Obj("Main Camera", null).AddComponent<Camera>().gameObject.tag = "MainCamera";
-		GameObject messengerObj = Host.Obj("messenger", null);
-		messengerObj.AddComponent<UIBistateInteractivePanel>().showing = false;
-		Host.Add<UIActionBtn>("text", messengerObj);
-		messenger msg = messengerObj.AddComponent<messenger>();
-		GameObject notificationsObj = Host.Obj("Notifications", null);
-		notificationsObj.AddComponent<UIPanel>().showing = false;
-		Notifications notifications = notificationsObj.AddComponent<Notifications>();
-		notifications.spriteTitle = Host.Add<SpriteText>("title", notificationsObj);
-		notifications.spriteText = Host.Add<SpriteText>("text", notificationsObj);
-		notifications.btn1 = Host.Add<UIActionBtn>("btn1", notificationsObj);
-		notifications.btn2 = Host.Add<UIActionBtn>("btn2", notificationsObj);
+		Notifications notifications;
+		messenger msg = Popups(null, out notifications);
 		UIPanel profilePanel = Host.Add<UIPanel>("profile", null);
 		Host.Fill(profilePanel.gameObject.AddComponent<profile>());
 		Host.Fill(Host.Add<updater>("updater", null));
@@ -76,10 +67,8 @@ public static partial class Scenes
 		script.itemObj = (GameObject)Resources.Load("itemObj");
 		script.lockedObj = (GameObject)Resources.Load("lockedObj");
 		script.presentObj = (GameObject)Resources.Load("presentObj");
-		script.loading = Host.Add<UIPanel>("loading", null);
-		script.loading.showing = false;
-		script.friendlist = Host.Add<UIPanel>("friendlist", null);
-		script.friendlist.showing = false;
+		script.loading = Host.Panel("loading", null, false);
+		script.friendlist = Host.Panel("friendlist", null, false);
 		script.facebookScript = Host.Add<facebookFriendLists>("facebookScript", null);
 		script.facebookScript.Messenger = msg;
 		script.facebookScript.fbpanel = script.friendlist;

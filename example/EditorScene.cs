@@ -49,8 +49,8 @@ public static partial class Scenes
 			moveEditorCamera move = editorCam.AddComponent<moveEditorCamera>();
 			move.editorCamera = editor;
 			move.mainEditorScript = gui.AddComponent<editorInput>();
-			foreach (string dir in new string[] { "right", "left", "up", "down" }) LevelControl<UIActionBtn>(dir, gui, move, dir).repeat = true;
-			move.zoomBtn = LevelControl<UIActionBtn>("zoom", gui, move, "zoom");
+			foreach (string dir in new string[] { "right", "left", "up", "down" }) Host.Control<UIActionBtn>(dir, gui, move, dir).repeat = true;
+			move.zoomBtn = Host.Control<UIActionBtn>("zoom", gui, move, "zoom");
 			move.zoomBtn.Text = "1:1";
 
 			// Pack 1 is the editor's own; packs 2 to 5 are the store's editor packs 1 to 4.

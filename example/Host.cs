@@ -233,7 +233,26 @@ public static class Host
 	// A button under <parent> that sends <method> to <target> when tapped.
 	public static UIButton Button(string name, GameObject parent, MonoBehaviour target, string method)
 	{
-		UIButton b = Add<UIButton>(name, parent);
+		return Control<UIButton>(name, parent, target, method);
+	}
+
+	// A panel under <parent>, in or out at the start.
+	public static UIPanel Panel(string name, GameObject parent, bool showing)
+	{
+		return Panel<UIPanel>(name, parent, showing);
+	}
+
+	public static T Panel<T>(string name, GameObject parent, bool showing) where T : UIPanelBase
+	{
+		T panel = Add<T>(name, parent);
+		panel.showing = showing;
+		return panel;
+	}
+
+	// A control of kind T under <parent> that sends <method> to <target> when tapped.
+	public static T Control<T>(string name, GameObject parent, MonoBehaviour target, string method) where T : AutoSpriteControlBase
+	{
+		T b = Add<T>(name, parent);
 		b.scriptWithMethodToInvoke = target;
 		b.methodToInvoke = method;
 		return b;

@@ -143,11 +143,11 @@ public static partial class Scenes
 		level.counterAnim.clip = countdown;
 
 		// Child 0: the finish panel (it holds the divisions).
-		level.finishPanel = LevelPanel("finishPanel", root, false);
+		level.finishPanel = Host.Panel("finishPanel", root, false);
 		GameObject finish = level.finishPanel.gameObject;
 		LevelText("Finish_Dollars_Text", finish, "");
 		foreach (string badge in new string[] { "timeTrialBadge", "collectAllBadge", "comboScoreBadge", "allLandingsBadge" }) Host.Add<UIRadioBtn>(badge, finish);
-		level.award = LevelPanel("award", finish, false).gameObject;
+		level.award = Host.Panel("award", finish, false).gameObject;
 		level.award.AddComponent<AudioSource>().playOnAwake = false;
 		level.award.AddComponent<ParticleEmitter>();
 		Host.Add<SimpleSprite>("img", level.award);
@@ -172,7 +172,7 @@ public static partial class Scenes
 		Host.Button("leaderboards", finish, level, "openLeaderboards");
 
 		// The objectives panel shown before the start.
-		level.levelStart = LevelPanel("levelStart", root, false);
+		level.levelStart = Host.Panel("levelStart", root, false);
 		GameObject start = level.levelStart.gameObject;
 		LevelText("Start_Dollars_Text", start, "");
 		Host.Obj("levelPreview", start);
@@ -194,11 +194,11 @@ public static partial class Scenes
 		level.bestLevelScoreText = LevelText("bestLevelScore", start, "");
 		level.money = LevelText("money", start, "");
 		Host.Button("objectives", start, level, "seeObjectives");
-		level.chlSelect = LevelControl<UIRadioBtn>("challenges", start, level, "seeChallenges").gameObject;
+		level.chlSelect = Host.Control<UIRadioBtn>("challenges", start, level, "seeChallenges").gameObject;
 		level.ChallengesList = Host.Add<UIScrollList>("ChallengesList", start);
 
 		// The score, timer, combo and counters.
-		level.interfaceGui = LevelPanel("interfaceGui", root, true);
+		level.interfaceGui = Host.Panel("interfaceGui", root, true);
 		GameObject hud = level.interfaceGui.gameObject;
 		score.scoreTxt = LevelText("Score_Text", hud, "0");
 		score.timerTxt = LevelText("timer", hud, "0:00:00");
@@ -220,7 +220,7 @@ public static partial class Scenes
 		level.optionsButton.SetActive(false);
 
 		// The control buttons, each with guiInput reading its name.
-		level.controlGui = LevelPanel("controlGui", root, true);
+		level.controlGui = Host.Panel("controlGui", root, true);
 		GameObject pad = level.controlGui.gameObject;
 		player.gui = pad;
 		Transform[] buttons = {
@@ -237,11 +237,11 @@ public static partial class Scenes
 		for (int i = 0; i < buttons.Length; i++) buttons[i].localPosition = new Vector3(-60f + 30f * i, -40f, 0f);
 
 		// The options panel (pause), with the lock and tilt toggles.
-		level.optionsPanel = LevelPanel("optionsPanel", root, false);
+		level.optionsPanel = Host.Panel("optionsPanel", root, false);
 		GameObject options = level.optionsPanel.gameObject;
 		Host.Button("resume", options, level, "optionsClick");
-		level.musicIcon = Stretcher(LevelControl<UIStateToggleBtn>("music", options, level, "toggleMusic"), "Music");
-		level.soundIcon = Stretcher(LevelControl<UIStateToggleBtn>("sound", options, level, "toggleSFX"), "Sound");
+		level.musicIcon = Stretcher(Host.Control<UIStateToggleBtn>("music", options, level, "toggleMusic"), "Music");
+		level.soundIcon = Stretcher(Host.Control<UIStateToggleBtn>("sound", options, level, "toggleSFX"), "Sound");
 		Host.Button("antialiasing", options, level, "antialiasing");
 		level.qual = LevelText("quality", options, "NOAA");
 		Host.Button("trick", options, level, "toggleTrick");
@@ -260,30 +260,22 @@ public static partial class Scenes
 		level.buttonLock = options.transform.FindChild("Button_Lock").gameObject;
 
 		// Tutorial boards, popups and the award counter.
-		level.tutPanel = player.tutPanel = LevelPanel<UIBistateInteractivePanel>("tutPanel", root, false);
+		level.tutPanel = player.tutPanel = Host.Panel<UIBistateInteractivePanel>("tutPanel", root, false);
 		GameObject board = level.tutPanel.gameObject;
 		LevelText("text", board, "");
 		board.AddComponent<AudioSource>().playOnAwake = false;
 		level.tutScript = player.tutScript = Host.Fill(board.AddComponent<playNextTut>());
 		level.tutScript.scoreScript = score;
-		GameObject tutorial = LevelPanel("tutorialPanel", root, false).gameObject;
+		GameObject tutorial = Host.Panel("tutorialPanel", root, false).gameObject;
 		foreach (string text in new string[] { "title", "tutorialText" }) LevelText(text, tutorial, "");
 		foreach (string img in new string[] { "img", "img2" }) Host.Add<SimpleSprite>(img, tutorial);
 		Host.Button("close", tutorial, tutorial.AddComponent<turorialClose>(), "closePanel");
 		foreach (string name in new string[] { "HoldtoDuck", "HoldtoFlip" }) Host.Obj("arrow", Host.Obj(name, root));
 		level.pointStars = Host.Add<ParticleEmitter>("PointStars", root).gameObject;
-		UIBistateInteractivePanel popup = LevelPanel<UIBistateInteractivePanel>("messenger", root, false);
-		Host.Add<UIActionBtn>("text", popup.gameObject);
-		Host.Add<SimpleSprite>("icon", popup.gameObject);
-		level.Messenger = popup.gameObject.AddComponent<messenger>();
-		GameObject alert = LevelPanel("Notifications", root, false).gameObject;
-		Notifications notifications = alert.AddComponent<Notifications>();
-		notifications.spriteTitle = LevelText("title", alert, "");
-		notifications.spriteText = LevelText("text", alert, "");
-		notifications.btn1 = Host.Add<UIActionBtn>("btn1", alert);
-		notifications.btn2 = Host.Add<UIActionBtn>("btn2", alert);
+		Notifications alertBox;
+		level.Messenger = Popups(root, out alertBox);
 		level.moneyAward = Host.Obj("moneyAward", root).AddComponent<money>();
-		level.moneyAward.awardPanel = LevelPanel("awardPanel", level.moneyAward.gameObject, false);
+		level.moneyAward.awardPanel = Host.Panel("awardPanel", level.moneyAward.gameObject, false);
 		level.moneyAward.awesomeText = Host.Add<UIActionBtn>("awesomes", level.moneyAward.awardPanel.gameObject);
 		level.moneyAward.tutPanel = level.tutPanel;
 		level.moneyAward.tutScript = level.tutScript;
@@ -320,20 +312,20 @@ public static partial class Scenes
 		GameObject finish = level.finishPanel.gameObject;
 		level.challenge_btn = Host.Button("challenge", finish, level, "challengeList").gameObject;
 		Host.Button("challengeDemo", finish, level, "showDemoList");
-		level.fbpanel = LevelPanel("fbpanel", root, false);
+		level.fbpanel = Host.Panel("fbpanel", root, false);
 		GameObject fb = level.fbpanel.gameObject;
 		level.control = Host.Add<UIScrollList>("notPlayingList", fb);
 		level.control2 = Host.Add<UIScrollList>("playingList", fb);
 		level.control3 = Host.Add<UIScrollList>("gameCenterList", fb);
-		level.notPlayingBtn = LevelControl<UIRadioBtn>("notPlaying", fb, level, "showNotPlaying");
-		level.playingBtn = LevelControl<UIRadioBtn>("playing", fb, level, "showPlaying");
-		level.gcBtn = LevelControl<UIRadioBtn>("gameCenter", fb, level, "showgamecenterfriends");
+		level.notPlayingBtn = Host.Control<UIRadioBtn>("notPlaying", fb, level, "showNotPlaying");
+		level.playingBtn = Host.Control<UIRadioBtn>("playing", fb, level, "showPlaying");
+		level.gcBtn = Host.Control<UIRadioBtn>("gameCenter", fb, level, "showgamecenterfriends");
 		level.randomNotification = LevelText("strangersLeft", fb, "");
 		Buttons(level.fbpanel, level, "challengeRandom closeFBpanel");
 		level.itemTab = (GameObject)Resources.Load("friendItem");
 		level.challengeItem = (GameObject)Resources.Load("levelChallengeItem");
 
-		level.leaderPanel = LevelPanel("leaderPanel", root, false);
+		level.leaderPanel = Host.Panel("leaderPanel", root, false);
 		GameObject board = level.leaderPanel.gameObject;
 		level.friendsLeague = Host.Add<UIScrollList>("friendsLeague", board);
 		LevelText("Type", board, "Scores");
@@ -341,7 +333,7 @@ public static partial class Scenes
 		Buttons(level.leaderPanel, level, "byScore byTimes closeLeaderboards");
 		level.item = (GameObject)Resources.Load("leaderItem");
 
-		level.friendOutcomePanel = LevelPanel("friendOutcomePanel", root, false);
+		level.friendOutcomePanel = Host.Panel("friendOutcomePanel", root, false);
 		GameObject outcome = level.friendOutcomePanel.gameObject;
 		level.friendOutcomeTitle = LevelText("title", outcome, "");
 		level.friendOutcomeScores = LevelText("scores", outcome, "");
@@ -383,32 +375,13 @@ public static partial class Scenes
 		return t;
 	}
 
-	static UIPanel LevelPanel(string name, GameObject parent, bool showing)
-	{
-		return LevelPanel<UIPanel>(name, parent, showing);
-	}
-
-	static T LevelPanel<T>(string name, GameObject parent, bool showing) where T : UIPanelBase
-	{
-		T panel = Host.Add<T>(name, parent);
-		panel.showing = showing;
-		return panel;
-	}
 
 	// A control button with guiInput; a repeating one sends its method every frame while held.
 	static UIActionBtn LevelAction(string name, GameObject parent, MonoBehaviour target, string method, bool repeat)
 	{
-		UIActionBtn b = LevelControl<UIActionBtn>(name, parent, target, method);
+		UIActionBtn b = Host.Control<UIActionBtn>(name, parent, target, method);
 		b.repeat = repeat;
 		b.gameObject.AddComponent<guiInput>();
-		return b;
-	}
-
-	static T LevelControl<T>(string name, GameObject parent, MonoBehaviour target, string method) where T : AutoSpriteControlBase
-	{
-		T b = Host.Add<T>(name, parent);
-		b.scriptWithMethodToInvoke = target;
-		b.methodToInvoke = method;
 		return b;
 	}
 

@@ -47,8 +47,8 @@ public static partial class Scenes
 		music.clip.name = "menuMusic";
 		menuFunctions menu = cam.AddComponent<menuFunctions>();
 
-		menu.logo = Panel("logo", true);
-		menu.menu1 = Panel("menu1", false);
+		menu.logo = Host.Panel("logo", null, true);
+		menu.menu1 = Host.Panel("menu1", null, false);
 		GameObject m1 = menu.menu1.gameObject;
 		Host.Button("PlayTypeSelect", m1, menu, "PlayTypeSelect");
 		Host.Button("store_btn", m1, menu, "openStore");
@@ -57,13 +57,13 @@ public static partial class Scenes
 		Host.Button("fbconnect", m1, menu, "fbconnect");
 		Host.Button("fblogout", m1, menu, "fblogout");
 		menu.rebelNotification = Host.Obj("rebelNotification", m1);
-		Action("rebNot", menu.rebelNotification, menu, "clickRebel");
+		Host.Control<UIActionBtn>("rebNot", menu.rebelNotification, menu, "clickRebel");
 		menu.rebelNotification.SetActive(false);
 		menu.notifications = Host.Obj("notifications", m1);
-		Action("notification", menu.notifications, menu, "showChallenges");
+		Host.Control<UIActionBtn>("notification", menu.notifications, menu, "showChallenges");
 		menu.notifications.SetActive(false);
 
-		menu.menu2 = Panel("menu2", true);
+		menu.menu2 = Host.Panel("menu2", null, true);
 		GameObject m2 = menu.menu2.gameObject;
 		foreach (string method in "backPress openLeaderboards openAchievements editor rateUs openOfferWall".Split(' ')) Host.Button(method, m2, menu, method);
 		menu.maxCharacter = Host.Button("maxCharacter", m2, menu, "touchMax").gameObject;
@@ -73,59 +73,48 @@ public static partial class Scenes
 		droid.changeText = Host.Add<SpriteText>("label", m2.transform.Find("openLeaderboards").gameObject);
 		droid.to = "Google Play";
 
-		menu.options = Panel("options", false);
-		menu.musicIcon = Stretcher(Toggle("toggleMusic", menu.options.gameObject, menu), "Music");
-		menu.soundIcon = Stretcher(Toggle("toggleSFX", menu.options.gameObject, menu), "Sound");
+		menu.options = Host.Panel("options", null, false);
+		menu.musicIcon = Stretcher(Host.Control<UIStateToggleBtn>("toggleMusic", menu.options.gameObject, menu, "toggleMusic"), "Music");
+		menu.soundIcon = Stretcher(Host.Control<UIStateToggleBtn>("toggleSFX", menu.options.gameObject, menu, "toggleSFX"), "Sound");
 		Buttons(menu.options, menu, "closeOptions openEULA restoreUnlock");
-		menu.eulaPanel = Panel("eulaPanel", false);
+		menu.eulaPanel = Host.Panel("eulaPanel", null, false);
 		Buttons(menu.eulaPanel, menu, "closeEULA linkEULA linkPolicy linkTerms");
-		menu.gameTypeSelect = Panel("gameTypeSelect", false);
+		menu.gameTypeSelect = Host.Panel("gameTypeSelect", null, false);
 		Buttons(menu.gameTypeSelect, menu, "careerSelect customSelect PlayTypeReturn");
-		menu.profile = Panel("profile", false);
+		menu.profile = Host.Panel("profile", null, false);
 		Host.Fill(menu.profile.gameObject.AddComponent<profile>());
-		menu.levelSelect = Panel("levelSelect", false);
+		menu.levelSelect = Host.Panel("levelSelect", null, false);
 		Host.Add<UIScrollList>("levelList", menu.levelSelect.gameObject);
 		Buttons(menu.levelSelect, menu, "levelSelectReturn");
-		menu.customLevelSelect = Panel("customLevelSelect", false);
+		menu.customLevelSelect = Host.Panel("customLevelSelect", null, false);
 		Buttons(menu.customLevelSelect, menu, "customReturn");
-		menu.downloadPanel = Panel("downloadPanel", false);
-		menu.ballilandBanner = Host.Add<UIBistateInteractivePanel>("ballilandBanner", null);
-		menu.ballilandBanner.showing = false;
+		menu.downloadPanel = Host.Panel("downloadPanel", null, false);
+		menu.ballilandBanner = Host.Panel<UIBistateInteractivePanel>("ballilandBanner", null, false);
 		Buttons(menu.ballilandBanner, menu, "gotoStore closeBanner");
-		menu.loginPanel = menu.fbfirstPanel = Panel("loginPanel", false);
+		menu.loginPanel = menu.fbfirstPanel = Host.Panel("loginPanel", null, false);
 		Buttons(menu.loginPanel, menu, "fbconnectPanel");
-		UIPanel fbPanel = Panel("fbPanel", false);
+		UIPanel fbPanel = Host.Panel("fbPanel", null, false);
 		menu.control = Host.Add<UIScrollList>("friendsList", fbPanel.gameObject);
 		menu.control2 = Host.Add<UIScrollList>("inviteList", fbPanel.gameObject);
 		Buttons(fbPanel, menu, "getFacebookFriends closeFBpanel");
-		menu.challengesPanel = Panel("challengesPanel", false);
+		menu.challengesPanel = Host.Panel("challengesPanel", null, false);
 		menu.challengesList = Host.Add<UIScrollList>("challengesList", menu.challengesPanel.gameObject);
 		menu.challengesList.scriptWithMethodToInvoke = menu;
 		menu.challengesList.methodToInvoke = "selected";
 		menu.challengeItem = (GameObject)Resources.Load("challengeItem", typeof(GameObject));
 		Buttons(menu.challengesPanel, menu, "challengesReturn");
-		menu.notificationPopup = Panel("notificationPopup", false);
+		menu.notificationPopup = Host.Panel("notificationPopup", null, false);
 		menu.notificationText = Host.Add<SpriteText>("notificationText", menu.notificationPopup.gameObject);
 		Buttons(menu.notificationPopup, menu, "notificationNow notificationLater");
-		menu.loading = Panel("loading", false);
-		menu.storeBackdrop = Panel("storeBackdrop", false);
-		menu.buy = Panel("buy", false);
+		menu.loading = Host.Panel("loading", null, false);
+		menu.storeBackdrop = Host.Panel("storeBackdrop", null, false);
+		menu.buy = Host.Panel("buy", null, false);
 		Buttons(menu.buy, menu, "closeBuy");
 
 		// Popups: the alert box, the messenger, the tutorial board (child 0 is its text).
-		UIPanel alert = Panel("Notifications", false);
-		Notifications alertBox = alert.gameObject.AddComponent<Notifications>();
-		alertBox.spriteTitle = Host.Add<SpriteText>("title", alert.gameObject);
-		alertBox.spriteText = Host.Add<SpriteText>("text", alert.gameObject);
-		alertBox.btn1 = Host.Add<UIActionBtn>("btn1", alert.gameObject);
-		alertBox.btn2 = Host.Add<UIActionBtn>("btn2", alert.gameObject);
-		UIBistateInteractivePanel popup = Host.Add<UIBistateInteractivePanel>("messenger", null);
-		popup.showing = false;
-		Host.Add<UIActionBtn>("text", popup.gameObject);
-		Host.Add<SimpleSprite>("img", popup.gameObject);
-		menu.Messenger = popup.gameObject.AddComponent<messenger>();
-		UIBistateInteractivePanel tutPanel = Host.Add<UIBistateInteractivePanel>("tutPanel", null);
-		tutPanel.showing = false;
+		Notifications alertBox;
+		menu.Messenger = Popups(null, out alertBox);
+		UIBistateInteractivePanel tutPanel = Host.Panel<UIBistateInteractivePanel>("tutPanel", null, false);
 		Host.Add<SpriteText>("tutText", tutPanel.gameObject);
 		tutPanel.gameObject.AddComponent<AudioSource>();
 		playNextTut tut = Host.Fill(tutPanel.gameObject.AddComponent<playNextTut>());
@@ -133,7 +122,7 @@ public static partial class Scenes
 		Host.Add<ParticleEmitter>("PointStars", null);
 
 		// The award panel counts the awesomes up; the menu shows the total.
-		UIPanel awardPanel = Panel("awardPanel", false);
+		UIPanel awardPanel = Host.Panel("awardPanel", null, false);
 		money award = awardPanel.gameObject.AddComponent<money>();
 		award.awardPanel = awardPanel;
 		award.awesomeText = Host.Add<UIActionBtn>("awesomeText", awardPanel.gameObject);
@@ -144,7 +133,7 @@ public static partial class Scenes
 		menu.moneyAward = award;
 
 		// The daily pot: panels 1..5 play their clips; wait for more or collect.
-		awesomePot pot = Panel("awesomePot", false).gameObject.AddComponent<awesomePot>();
+		awesomePot pot = Host.Panel("awesomePot", null, false).gameObject.AddComponent<awesomePot>();
 		pot.thisPanel = pot.GetComponent<UIPanel>();
 		pot.menu1 = menu.menu1;
 		pot.loginPanel = menu.loginPanel;
@@ -156,12 +145,12 @@ public static partial class Scenes
 			pot.awesomePanel[i] = Host.Obj("awesomePanel" + i, pot.gameObject);
 			if (i > 0) pot.awesomePanel[i].AddComponent<Animation>().AddClip(Clip("awesomepanel" + i, 2f, null), "awesomepanel" + i);
 		}
-		pot.beAwesomer = Action("awesomerPot", pot.gameObject, pot, "awesomerPot");
-		pot.collect = Action("collectpot", pot.gameObject, pot, "collectpot");
+		pot.beAwesomer = Host.Control<UIActionBtn>("awesomerPot", pot.gameObject, pot, "awesomerPot");
+		pot.collect = Host.Control<UIActionBtn>("collectpot", pot.gameObject, pot, "collectpot");
 		Buttons(menu.loginPanel, pot, "dontShowLogin closeLogin");
 
 		// The store: six lists sending selected, their tabs, the stats, and the rider it dresses.
-		menu.store = Panel("store", false);
+		menu.store = Host.Panel("store", null, false);
 		GameObject st = menu.store.gameObject;
 		storeScript store = st.AddComponent<storeScript>();
 		menu.storeList = store;
@@ -170,12 +159,12 @@ public static partial class Scenes
 		store.menuCalls = menu;
 		store.tutPanel = tutPanel;
 		store.itemTab = (GameObject)Resources.Load("itemTab", typeof(GameObject));
-		store.helmetBtn = Action("openHelmetList", st, store, "openHelmetList");
-		store.uniBtn = Action("openUniList", st, store, "openUniList");
-		store.bikeBtn = Action("openBikeList", st, store, "openBikeList");
-		store.moveBtn = Action("openTrickList", st, store, "openTrickList");
-		store.editBtn = Action("openEditList", st, store, "openEditList");
-		store.moneyBtn = Action("openMoneyList", st, store, "openMoneyList");
+		store.helmetBtn = Host.Control<UIActionBtn>("openHelmetList", st, store, "openHelmetList");
+		store.uniBtn = Host.Control<UIActionBtn>("openUniList", st, store, "openUniList");
+		store.bikeBtn = Host.Control<UIActionBtn>("openBikeList", st, store, "openBikeList");
+		store.moveBtn = Host.Control<UIActionBtn>("openTrickList", st, store, "openTrickList");
+		store.editBtn = Host.Control<UIActionBtn>("openEditList", st, store, "openEditList");
+		store.moneyBtn = Host.Control<UIActionBtn>("openMoneyList", st, store, "openMoneyList");
 		store.control = store.helmetList = List("helmetList", st, store);
 		store.uniList = List("uniList", st, store);
 		store.bikeList = List("BikeList", st, store);
@@ -201,33 +190,11 @@ public static partial class Scenes
 	}
 
 	// A root panel, in or out as placed in the scene.
-	static UIPanel Panel(string name, bool showing)
-	{
-		UIPanel p = Host.Add<UIPanel>(name, null);
-		p.showing = showing;
-		return p;
-	}
 
 	// One button per method, named after it.
 	static void Buttons(Component parent, MonoBehaviour target, string methods)
 	{
 		foreach (string method in methods.Split(' ')) Host.Button(method, parent.gameObject, target, method);
-	}
-
-	static UIActionBtn Action(string name, GameObject parent, MonoBehaviour target, string method)
-	{
-		UIActionBtn b = Host.Add<UIActionBtn>(name, parent);
-		b.scriptWithMethodToInvoke = target;
-		b.methodToInvoke = method;
-		return b;
-	}
-
-	static UIStateToggleBtn Toggle(string name, GameObject parent, MonoBehaviour target)
-	{
-		UIStateToggleBtn b = Host.Add<UIStateToggleBtn>(name, parent);
-		b.scriptWithMethodToInvoke = target;
-		b.methodToInvoke = name;
-		return b;
 	}
 
 	// An options toggle with its text, its paper fitting the text.

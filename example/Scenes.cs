@@ -32,6 +32,22 @@ public static partial class Scenes
 		Host.Button("logoButton", logo, script, "fastMenu");
 	}
 
+	// The scene's popups under <parent> (null: roots): the messenger (its text and icon) and the alert box
+	// "Notifications" (title, text and two buttons), both out.
+	public static messenger Popups(GameObject parent, out Notifications alertBox)
+	{
+		UIBistateInteractivePanel popup = Host.Panel<UIBistateInteractivePanel>("messenger", parent, false);
+		Host.Add<UIActionBtn>("text", popup.gameObject);
+		Host.Add<SimpleSprite>("img", popup.gameObject);
+		UIPanel alert = Host.Panel("Notifications", parent, false);
+		alertBox = alert.gameObject.AddComponent<Notifications>();
+		alertBox.spriteTitle = Host.Add<SpriteText>("title", alert.gameObject);
+		alertBox.spriteText = Host.Add<SpriteText>("text", alert.gameObject);
+		alertBox.btn1 = Host.Add<UIActionBtn>("btn1", alert.gameObject);
+		alertBox.btn2 = Host.Add<UIActionBtn>("btn2", alert.gameObject);
+		return popup.gameObject.AddComponent<messenger>();
+	}
+
 	// A placeholder clip of <length> seconds whose last frame sends <endEvent>.
 	public static AnimationClip Clip(string name, float length, string endEvent)
 	{

@@ -253,18 +253,9 @@ public class ScreensTests
 	public void PopupsShowTheirMessageOrAlertAndGoAwayAndPicturesTakeTheErrorPath()
 	{
 		Harness.Begin("warningSign");
-		UIBistateInteractivePanel popup = Host.Add<UIBistateInteractivePanel>("messenger", null);
-		popup.showing = false;
-		Host.Add<UIActionBtn>("text", popup.gameObject);
-		SimpleSprite icon = Host.Add<SimpleSprite>("img", popup.gameObject);
-		messenger msg = popup.gameObject.AddComponent<messenger>();
-		GameObject box = Host.Obj("Notifications", null);
-		box.AddComponent<UIPanel>().showing = false;
-		Notifications alert = box.AddComponent<Notifications>();
-		alert.spriteTitle = Host.Add<SpriteText>("title", box);
-		alert.spriteText = Host.Add<SpriteText>("text", box);
-		alert.btn1 = Host.Add<UIActionBtn>("btn1", box);
-		alert.btn2 = Host.Add<UIActionBtn>("btn2", box);
+		Notifications alert;
+		messenger msg = Scenes.Popups(null, out alert);
+		SimpleSprite icon = msg.GetComponentInChildren<SimpleSprite>();
 		Harness.Run("frames 1");
 
 		msg.message(1, "Hello");
