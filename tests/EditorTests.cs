@@ -126,6 +126,7 @@ public class EditorTests : System.IDisposable
 		Assert.Equal(3f, editor.transform.position.y);
 	}
 
+	// A level left for the menu leaves "Menu" as the level to load: the editor opens with no level built.
 	[Fact]
 	public void ItemsListHoldsTheEditorPackAndThePacksBought()
 	{
@@ -135,8 +136,14 @@ public class EditorTests : System.IDisposable
 		PlayerPrefs.SetInt("dollarsGot", 700);
 		Harness.Run("load Menu", "tap store_btn", "wait 1", "tap openEditList", "tap editList/0/buy_btn", "tap editList/1/buy_btn", "tap closeStore", "wait 0.5");
 		Assert.Equal("1|1|1|0|0", PlayerPrefs.GetString("editorItemsState"));
-		Harness.Run("tap editor", "wait 2");
+		Harness.Run("tap PlayTypeSelect", "wait 2", "tap career/0", "wait 1", "tap career/0/play", "wait 2", "tap start", "wait 3.2", "key Menu", "wait 1", "tap optionsPanel/menu", "wait 3");
+		Assert.Contains("Menu.txt not found or not readable", Harness.Run("tap editor", "wait 2"));
 		Assert.Equal("FinishLine Coin Target Dollar CheckPoint SmallBridge boxes obstacle Cone2 Spikes", Items());
+		Harness.Run("tap toggle", "wait 0.5");
+		Assert.Equal(GameData.GameStatus.Editor, GameData.Mode);
+		Assert.Equal(-100f, Cam("controlGui").localPosition.y, 3);
+		Harness.Run("tap toggle");
+		Assert.True(Camera.main.enabled && !GameObject.Find("editorCamera").camera.enabled);
 	}
 
 	static string Items()

@@ -505,10 +505,12 @@ public class levelLoad : MonoBehaviour
         if (GameData.reader != null)
         {
             GameData.reader.Close();
+            GameData.reader = null;
         }
         if (GameData.reader2 != null)
         {
             GameData.reader2.Close();
+            GameData.reader2 = null;
         }
 
         GameData.theSourceFile = new FileInfo(Application.persistentDataPath + "/" + levelToLoad + ".txt");
