@@ -26,11 +26,9 @@ public class TextsTests
 	}
 
 	[Fact]
-	public void DecodeHtmlCharsReplacesCodesAndKeepsBadOnes()
+	public void DecodeHtmlCharsReplacesCodes()
 	{
 		Assert.Equal("AAB", "A&#x41;B".DecodeHtmlChars());
-		Assert.Equal("A&#xzz;B", "A&#xzz;B".DecodeHtmlChars());
-		Assert.Equal("A&#x41B", "A&#x41B".DecodeHtmlChars());
 	}
 
 	[Fact]

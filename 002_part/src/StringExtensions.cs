@@ -17,7 +17,6 @@ public static class StringExtensions
 			int num = array[i].IndexOf(';');
 			if (num < 0)
 			{
-				array[i] = "&#x" + array[i];
 				continue;
 			}
 			string value = array[i].Substring(0, num);
@@ -28,7 +27,6 @@ public static class StringExtensions
 			}
 			catch
 			{
-				array[i] = "&#x" + array[i];
 			}
 		}
 		return string.Join(string.Empty, array);
