@@ -38,7 +38,7 @@ public static class Host
 	public static void RunAll(TextReader reader)
 	{
 		string line;
-		while (!quit && (line = reader.ReadLine()) != null)
+		while (!quit && !Application.hasQuit && (line = reader.ReadLine()) != null)
 		{
 			try { Run(line); }
 			catch (Exception e) when (e is ArgumentException || e is FormatException || e is IndexOutOfRangeException) { Console.WriteLine(e.Message); }
@@ -130,7 +130,7 @@ public static class Host
 			UIScrollList list = t.GetComponent<UIScrollList>();
 			List<Transform> children = new List<Transform>();
 			foreach (Transform c in t) children.Add(c);
-			if (list != null && int.TryParse(parts[i], out index)) t = list.GetItem(index).transform;
+			if (list != null && int.TryParse(parts[i], out index)) t = list.GetItem(index) != null ? list.GetItem(index).transform : null;
 			else t = Pick(children, parts[i]);
 		}
 		return t == null ? null : t.gameObject;
@@ -162,7 +162,7 @@ public static class Host
 		Console.Write(sb.ToString());
 	}
 
-	// Sounds, bodies, particles, textures, sprite colours and scroll positions.
+	// Sounds, bodies, particles, textures, renderers off, skinned meshes, sprite colours and scroll positions.
 	static void State(Component c, StringBuilder sb)
 	{
 		AudioSource a = c as AudioSource;
@@ -172,8 +172,12 @@ public static class Host
 		Rigidbody r = c as Rigidbody;
 		if ((object)r != null) sb.Append(" (body velocity ").Append(r.velocity).Append(" spin ").Append(r.angularVelocity).Append(r.isKinematic ? " kinematic" : "").Append(r.IsSleeping() ? " asleep" : "").Append(')');
 		if (c is ParticleEmitter && ((ParticleEmitter)c).particleCount > 0) sb.Append(" (particles ").Append(((ParticleEmitter)c).particleCount).Append(')');
+		if (c is ParticleEmitter && ((ParticleEmitter)c).emit) sb.Append(" (emitting)");
 		Renderer ren = c as Renderer;
 		if ((object)ren != null && ren.sharedMaterial && ren.sharedMaterial.mainTexture) sb.Append(" texture=").Append(ren.sharedMaterial.mainTexture.name);
+		if ((object)ren != null && !ren.enabled) sb.Append(" (off)");
+		SkinnedMeshRenderer skin = c as SkinnedMeshRenderer;
+		if ((object)skin != null && skin.sharedMesh) sb.Append(" (skinned mesh ").Append(skin.sharedMesh.vertices.Length).Append(" vertices, ").Append(skin.sharedMesh.triangles.Length / 3).Append(" triangles, ").Append(skin.bones.Length).Append(" bones)");
 		if (c is SpriteRoot && ((SpriteRoot)c).texture) sb.Append(" texture=").Append(((SpriteRoot)c).texture.name);
 		if (c is SpriteRoot && ((SpriteRoot)c).color != Color.white) sb.Append(" colour ").Append(((SpriteRoot)c).color);
 		Camera cam = c as Camera;
@@ -185,6 +189,7 @@ public static class Host
 	static void Device(StringBuilder sb)
 	{
 		sb.Append("screen ").Append(Screen.orientation).Append('\n');
+		sb.Append("volume ").Append(AudioListener.volume.ToString(System.Globalization.CultureInfo.InvariantCulture)).Append('\n');
 		foreach (string label in GUILayout.labels) sb.Append("label \"").Append(label).Append("\"\n");
 		for (int i = 0; i < 32; i++)
 			for (int j = i; j < 32; j++)

@@ -297,6 +297,13 @@ public static partial class Scenes
 		LevelOnline(level, root);
 		Host.Fill(level);
 		Host.Fill(player);
+		foreach (AudioSource beep in new AudioSource[] { level.startSound, level.startHorn })
+		{
+			beep.playOnAwake = false;
+			beep.clip = new AudioClip { name = beep.name };
+		}
+		// The stars come on once all helmets / all targets are taken.
+		level.helmetStars.emit = level.targetStars.emit = false;
 		foreach (guiInput input in root.GetComponentsInChildren<guiInput>(true))
 		{
 			input.tutPanel = level.tutPanel;

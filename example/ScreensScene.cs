@@ -7,6 +7,7 @@ public static partial class Scenes
 	static partial void RegisterScreens()
 	{
 		Engine.RegisterScene("fameChart", FameChart);
+		Engine.RegisterScene("bikePrototype", BikePrototype);
 		foreach (string fx in new string[] { "bomb", "endFireworks", "Cheering", "motoRoar", "oooU", "ilikeit" })
 			if (Missing("FX/" + fx)) Engine.RegisterAsset("FX/" + fx, new AudioClip());
 		for (int i = 1; i <= 5; i++) if (Missing("banners/banner" + i)) Engine.RegisterAsset("banners/banner" + i, new GameObject("banner" + i));
@@ -36,6 +37,34 @@ public static partial class Scenes
 	static bool Missing(string path)
 	{
 		return Resources.Load(path) == null;
+	}
+
+	// The bike prototype, the host's part only: a body with BikeScript and its back wheel body, both free of gravity
+	// and angular drag so the keys' pushes can be read; a model whose two parts (a triangle each) MeshMerger joins.
+	static void BikePrototype()
+	{
+		Rigidbody body = Host.Add<Rigidbody>("bike", null);
+		Rigidbody wheel = Host.Add<Rigidbody>("BackWheel", body.gameObject);
+		foreach (Rigidbody r in new Rigidbody[] { body, wheel })
+		{
+			r.useGravity = false;
+			r.angularDrag = 0f;
+		}
+		body.centerOfMass = new Vector3(0f, -0.5f, 0f);
+		body.gameObject.AddComponent<BikeScript>().BackWheel = wheel.transform;
+		GameObject model = Host.Obj("model", body.gameObject);
+		Material paint = new Material((Shader)null) { name = "paint" };
+		for (int i = 0; i < 2; i++)
+		{
+			GameObject part = Host.Obj("part" + i, model);
+			Mesh m = part.AddComponent<MeshFilter>().mesh;
+			m.vertices = new Vector3[] { new Vector3(i, 0f, 0f), new Vector3(i, 1f, 0f), new Vector3(i, 0f, 1f) };
+			m.normals = new Vector3[] { Vector3.up, Vector3.up, Vector3.up };
+			m.uv = new Vector2[] { new Vector2(i, 0f), new Vector2(i, 1f), new Vector2(i, 0.5f) };
+			m.triangles = new int[] { 0, 1, 2 };
+			part.AddComponent<MeshRenderer>().material = paint;
+		}
+		model.AddComponent<MeshMerger>();
 	}
 
 	// The chart list: a row per rival and Max's row last, each with its pos text; Max's panel with his points;

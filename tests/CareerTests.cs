@@ -137,7 +137,7 @@ public class CareerTests
 	public void LockedCardAsksForFameAndUnlockStaysUnpaid()
 	{
 		Harness.Begin("Menu");
-		Harness.Run("tap careerSelect", "wait 3", "tap career/0", "wait 1", "tap career/3/locked", "wait 1");
+		Harness.Run("tap PlayTypeSelect", "wait 3", "tap career/0", "wait 1", "tap career/3/locked", "wait 1");
 		Assert.Equal("Fame Points Needed", Text("Notifications/title"));
 		Assert.StartsWith("Complete 3 more objectives", Text("Notifications/text"));
 		Assert.Contains("unlockall: failed", Harness.Run("tap Notifications/btn1", "wait 1"));

@@ -43,6 +43,7 @@ public class LevelEndTests : IDisposable
 	{
 		levelLoad level = Ride.Level("level 1");
 		Ride.Start();
+		Assert.False(level.helmetStars.emit || level.targetStars.emit);
 		string took = Harness.Run("enter Coin/object" + Neck, "enter Target/object" + Neck, "enter CheckPoint" + Neck, "enter Dollar" + Neck);
 		Assert.Equal(Vector3.zero, Host.Find("Coin/object/helmet").transform.localScale);
 		Assert.Contains("HELMETS[#FFFFFF]x500", Ride.Text("combo"));
@@ -79,7 +80,8 @@ public class LevelEndTests : IDisposable
 		Assert.Equal(1f, Time.timeScale);
 	}
 
-	// Soft hits and harmless parts do nothing; a Hammer or Spikes always crash; with no checkpoint the level restarts.
+	// Soft hits and harmless parts do nothing; a Hammer, Spikes or the helmet on the ceiling always crash; with no
+	// checkpoint the level restarts.
 	[Fact]
 	public void OnlyHardOrDeadlyHitsCrashAndWithoutACheckpointTheLevelRestarts()
 	{
@@ -95,6 +97,9 @@ public class LevelEndTests : IDisposable
 		Assert.Equal("0/1", Ride.Text("helmets"));
 		Harness.Run("wait 4", "hit" + Neck + " Hammer/object/Hammer");
 		Assert.Equal(2, PlayerPrefs.GetInt("timesDied"));
+		// The helmet belongs to the bike's body: the ceiling hit by it is hit by MainBody, which has no force check.
+		Assert.Equal("HeadBumb\n", Harness.Run("wait 6", "hit Ceiling MainBody/max_Neck/ActiveHelmet 20"));
+		Assert.Equal(3, PlayerPrefs.GetInt("timesDied"));
 	}
 
 	[Fact]
@@ -114,7 +119,7 @@ public class LevelEndTests : IDisposable
 	{
 		levelLoad level = Ride.Level("level 1", Ride.Seen(13));
 		Ride.Start();
-		Harness.Run("enter Coin/object" + Neck, "enter Target/object" + Neck, "wait 4", "enter FinishLine" + Neck, "frames 2", "tap finishPanel/menu");
+		Harness.Run("enter Coin/object" + Neck, "enter Target/object" + Neck, "wait 4", "enter FinishLine" + Neck, "wait 0.5", "tap finishPanel/menu");
 		Assert.Equal("Please wait for the score counting to complete", level.Messenger.GetComponentInChildren<UIActionBtn>().Text);
 		Harness.Run("wait 8");
 		int seconds = Ride.Score.roundedRestSeconds;
@@ -200,7 +205,7 @@ public class LevelEndTests : IDisposable
 	{
 		Ride.Level("level 1");
 		Ride.Start();
-		Harness.Run("tap Button_Lock", "drag Button_F 100 50", "tap Button_Lock", "tap Button_Accel_toggle");
+		Harness.Run("key Menu", "wait 1", "tap Button_Lock", "drag Button_F 100 50", "tap Button_Lock", "tap Button_Accel_toggle", "tap resume", "wait 1.5");
 		Assert.False(Host.Find("Button_F").activeSelf || Host.Find("Button_B").activeSelf);
 		Harness.Run("press Button_D", "release Button_D", "tilt 0 -1 0", "wait 1", "tilt 0 0 0");
 		Assert.Contains("FRONTFLIP", Ride.Text("combo"));

@@ -78,7 +78,7 @@ public class MenuTests
 		Harness.Begin("Menu");
 		AudioSource music = Camera.main.audio;
 		Assert.True(music.isPlaying);
-		Harness.Run("tap toggleMusic", "tap toggleSFX");
+		Harness.Run("tap openOptions", "tap toggleMusic", "tap toggleSFX");
 		Assert.False(music.isPlaying);
 		Assert.Equal(0f, AudioListener.volume);
 		Assert.Equal(2, State("toggleMusic") + State("toggleSFX"));
@@ -103,14 +103,19 @@ public class MenuTests
 		Assert.Equal("Exit Game", Text("Notifications/title"));
 		Harness.Run("tap Notifications/btn2", "wait 0.5");
 		Assert.False(In("Notifications"));
-		Assert.Contains("Quit", Harness.Run("key Escape", "tap Notifications/btn1"));
-		Harness.Run("tap openOptions", "tap openEULA", "tap PlayTypeReturn", "tap customSelect", "wait 0.5");
+		Host.RunAll(new System.IO.StringReader("key Escape\ntap Notifications/btn1\ntap openOptions\nwait 0.5"));
+		Assert.Contains("Quit", Harness.Output);
+		Assert.False(In("options"));
+		// No button of the menu brings the game type panel in (PlayTypeSelect goes straight to the career).
+		Harness.Run("tap openOptions", "tap openEULA", "send gameTypeSelect BringIn", "tap customSelect", "wait 0.5");
 		Assert.True(In("options") && In("eulaPanel") && In("customLevelSelect") && In("tutPanel"));
 		Assert.False(In("gameTypeSelect"));
 		string links = Harness.Run("tap linkEULA", "tap linkPolicy", "tap linkTerms");
 		Assert.Contains("OpenURL: http://legal.publisher.example/legalapp/mobileeula/US/en/OTHER/", links);
 		Assert.Contains("OpenURL: http://legal.publisher.example/legalapp/WEBPRIVACY/US/en/PC/", links);
 		Assert.Contains("OpenURL: http://legal.publisher.example/legalapp/WEBTERMS/US/en/PC/", links);
+		Harness.Run("tap customReturn", "tap PlayTypeReturn", "wait 0.5");
+		Assert.True(In("menu1") && !In("gameTypeSelect") && !In("customLevelSelect"));
 		Assert.Contains("scene: editorHUB", Harness.Run("tap editor", "frames 1"));
 		string career = Harness.Run("load Menu", "tap PlayTypeSelect", "frames 3");
 		Assert.Matches("scene: loader\n(.|\n)*scene: levelSelect\n", career);
@@ -161,7 +166,7 @@ public class MenuTests
 		Assert.False(In("menu1"));
 		Assert.True(Playing("awesomePanel1") && Playing("awesomePanel3"));
 		Assert.False(Playing("awesomePanel4"));
-		Harness.Run("tap collectpot", "wait 0.5");
+		Harness.Run("tap collectpot", "tap collectpot", "wait 0.5");
 		Assert.Equal(300, PlayerPrefs.GetInt("dollarsGot"));
 		Assert.Equal(1, PlayerPrefs.GetInt("potNum"));
 		Assert.Equal(DateTime.Now.Date, DateTime.FromBinary(long.Parse(PlayerPrefs.GetString("lastdate"))).Date);

@@ -74,8 +74,10 @@ public class RideTests : System.IDisposable
 
 		Harness.Run("tap start", "wait 1");
 		Assert.False(level.levelStart.IsShowing);
-		Assert.True(level.counterAnim.IsPlaying("countdown") && level.max.rigidbody.isKinematic);
-		Harness.Run("wait 3.5");
+		Assert.True(level.counterAnim.IsPlaying("countdown") && level.max.rigidbody.isKinematic && level.startSound.isPlaying);
+		Harness.Run("wait 2.2");
+		Assert.True(level.startHorn.isPlaying);
+		Harness.Run("wait 1.3");
 		Assert.Equal("[#ffffff]0:01:50", Ride.Text("timer"));
 		Assert.False(level.max.rigidbody.isKinematic);
 		Assert.Equal(90f, level.gate.transform.localEulerAngles.y, 1);

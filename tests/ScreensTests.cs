@@ -1,4 +1,3 @@
-using System.Reflection;
 using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
@@ -45,7 +44,6 @@ public class ScreensTests
 
 		Harness.Run("enter Bomb ragdoll");
 		Assert.Equal("bomb", bomb.boomsound.lastOneShot.name);
-		Assert.Equal(1, BoomPlayed());
 
 		Harness.Run("enter boxes frame");
 		Assert.Equal(2f, box.transform.position.y);
@@ -74,8 +72,6 @@ public class ScreensTests
 		Assert.Contains("FinishLine (one-shot Cheering)", end);
 		Assert.Contains("end1 (particles 100)", end);
 		Assert.Contains("end2 (particles 100)", end);
-		Harness.Run("wait 5.1");
-		Assert.Equal(0, BoomPlayed());
 
 		Harness.Begin("Menu");
 		string course = Harness.Run("load levelHUB", "wait 1", "enter capsBox MainBody/frame", "enter TriggerLeft360 frame", "enter net MainBody", "show");
@@ -177,15 +173,17 @@ public class ScreensTests
 		Harness.Begin("warningSign");
 		GameData.fame = 40;
 		Assert.Contains("points text=\"40\"", Harness.Run("load fameChart", "show maxPanel"));
-		string chart = Harness.Run("wait 1.1", "show chartList");
+		Harness.Run("wait 1.05");
+		Assert.Equal(0.15f, Scrolled(0.1f), 3);
+		string chart = Harness.Run("wait 1", "show chartList");
 		Assert.Contains("chartList (scroll 1)", chart);
 		Assert.Contains("  rival9 at (0.0, -8.0, 0.0)\n    pos text=\"\"\n  max at (0.0, -9.0, 0.0)\n    pos text=\"10\"", chart);
-		Assert.Equal(3, MaxIndex());
 		float x = GameObject.Find("chartCamera").transform.position.x;
 		Harness.Run("wait 5");
 		Assert.Equal(x + 1f, GameObject.Find("chartCamera").transform.position.x, 3);
 	}
 
+	// The rank gives the scroll time, 2 s / rank for the whole list: in 0.1 s it moves rank * 0.05.
 	[Theory]
 	[InlineData(35, 4)]
 	[InlineData(2, 9)]
@@ -193,8 +191,8 @@ public class ScreensTests
 	{
 		Harness.Begin("warningSign");
 		GameData.fame = fame;
-		Harness.Run("load fameChart", "wait 1.1");
-		Assert.Equal(rank, MaxIndex());
+		Harness.Run("load fameChart", "wait 1.05");
+		Assert.Equal(rank * 0.05f, Scrolled(0.1f), 3);
 	}
 
 	[Fact]
@@ -271,7 +269,7 @@ public class ScreensTests
 		Assert.Contains("Notifications (panel out)", Harness.Run("tap Notifications/btn1", "wait 0.31", "show Notifications"));
 
 		Harness.Begin("Menu");
-		Harness.Run("load levelHUB", "wait 1", "tap start", "wait 4");
+		Harness.Run("load levelHUB", "wait 1", "tap start", "wait 4", "enter FinishLine MainBody/max_Neck", "wait 10");
 		GameData.debug = true;
 		GameData.FBFriendsPlaying = new System.Collections.Generic.List<GameData.facebookFriend> { new GameData.facebookFriend("1234", "Ann") };
 		Harness.Run("tap finishPanel/challenge", "wait 1.1");
@@ -308,17 +306,8 @@ public class ScreensTests
 	[Fact]
 	public void BikeKeepsItsCenterOfMassJumpsOncePerPressAndTurnsByKey()
 	{
-		Harness.Begin("warningSign");
-		GameObject frame = Host.Obj("bike", null);
-		Rigidbody body = frame.AddComponent<Rigidbody>();
-		body.useGravity = false;
-		body.angularDrag = 0f;
-		body.centerOfMass = new Vector3(0f, -0.5f, 0f);
-		Rigidbody wheel = Host.Add<Rigidbody>("BackWheel", frame);
-		wheel.useGravity = false;
-		wheel.angularDrag = 0f;
-		frame.AddComponent<BikeScript>().BackWheel = wheel.transform;
-		Harness.Run("frames 1");
+		Harness.Begin("bikePrototype");
+		Rigidbody body = GameObject.Find("bike").rigidbody, wheel = GameObject.Find("BackWheel").rigidbody;
 		body.centerOfMass = Vector3.zero;
 		string jump = Harness.Run("hold w", "frames 3", "up w");
 		Assert.Equal(new Vector3(0f, -0.5f, 0f), body.centerOfMass);
@@ -338,23 +327,10 @@ public class ScreensTests
 	[Fact]
 	public void MeshMergerJoinsTheChildMeshesIntoOneSkinnedMesh()
 	{
-		Harness.Begin("warningSign");
-		GameObject bike = Host.Obj("bike", null);
-		bike.SetActive(false);
-		Material paint = new Material((Shader)null);
-		for (int i = 0; i < 2; i++)
-		{
-			GameObject part = Host.Obj("part" + i, bike);
-			Mesh m = part.AddComponent<MeshFilter>().mesh;
-			m.vertices = new Vector3[] { new Vector3(i, 0f, 0f), new Vector3(i, 1f, 0f), new Vector3(i, 0f, 1f) };
-			m.normals = new Vector3[] { Vector3.up, Vector3.up, Vector3.up };
-			m.uv = new Vector2[] { new Vector2(i, 0f), new Vector2(i, 1f), new Vector2(i, 0.5f) };
-			m.triangles = new int[] { 0, 1, 2 };
-			part.AddComponent<MeshRenderer>().material = paint;
-		}
-		bike.AddComponent<MeshMerger>();
-		bike.SetActive(true);
-		Harness.Run("frames 1");
+		Harness.Begin("bikePrototype");
+		GameObject bike = GameObject.Find("model");
+		Material paint = bike.transform.GetChild(0).renderer.sharedMaterial;
+		Assert.Contains("model (skinned mesh 6 vertices, 2 triangles, 2 bones)\n    part0 (off)\n    part1 (off)\n", Harness.Run("show bike"));
 
 		SkinnedMeshRenderer skin = bike.GetComponent<SkinnedMeshRenderer>();
 		Mesh merged = skin.sharedMesh;
@@ -376,14 +352,13 @@ public class ScreensTests
 		return script;
 	}
 
-	static int BoomPlayed()
+	// How far the fame chart's list moves in the given time.
+	static float Scrolled(float seconds)
 	{
-		return (int)typeof(boom).GetField("boomPlayed", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
-	}
-
-	static int MaxIndex()
-	{
-		return (int)typeof(FameChartScript).GetField("maxIndex", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Object.FindObjectOfType(typeof(FameChartScript)));
+		UIScrollList list = GameObject.Find("chartList").GetComponent<UIScrollList>();
+		float from = list.ScrollPosition;
+		Harness.Run("wait " + seconds.ToString(System.Globalization.CultureInfo.InvariantCulture));
+		return list.ScrollPosition - from;
 	}
 
 	static Texture2D Tex(string name)

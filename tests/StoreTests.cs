@@ -98,7 +98,7 @@ public class StoreTests
 		Assert.Equal("No Internet", Text("moneyList/2/buy_btn"));
 		Harness.Run("wait 3.1");
 		Assert.Equal("Buy", Text("moneyList/2/buy_btn"));
-		Assert.Contains("Restore Transaction Failed", Harness.Run("tap restoreUnlock", "frames 1"));
+		Assert.Contains("Restore Transaction Failed", Harness.Run("tap closeStore", "wait 0.5", "tap openOptions", "tap restoreUnlock", "frames 1"));
 	}
 
 	[Fact]

@@ -114,12 +114,12 @@ public abstract class AutoSpriteControlBase : AutoSpriteBase, IUIListObject
 		get { return EZGUIUtil.FindContainer(transform); }
 	}
 
-	// Touchable: active, enabled, and not in a disabled scroll list.
+	// Touchable: active, enabled, not in a panel that is out, and not in a disabled scroll list.
 	public virtual bool AcceptsInput
 	{
 		get
 		{
-			if (!gameObject.activeInHierarchy || !controlIsEnabled)
+			if (!gameObject.activeInHierarchy || !controlIsEnabled || EZGUIUtil.InPanelOut(transform))
 				return false;
 			UIScrollList list = EZGUIUtil.FindList(transform);
 			return list == null || list.controlIsEnabled;
@@ -399,6 +399,18 @@ static class EZGUIUtil
 				return c;
 		}
 		return null;
+	}
+
+	// On a device a panel that is out (dismissed and not coming in) is off screen: nothing in it can be touched.
+	internal static bool InPanelOut(Transform t)
+	{
+		for (Transform p = t; p != null; p = p.parent)
+		{
+			UIPanelBase panel = p.GetComponent<UIPanelBase>();
+			if (panel != null && !panel.IsGoingIn)
+				return true;
+		}
+		return false;
 	}
 
 	internal static UIScrollList FindList(Transform t)

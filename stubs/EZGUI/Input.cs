@@ -17,7 +17,7 @@ public struct POINTER_INFO
 // container, or panel with an input delegate found on the object or, failing that, on its nearest ancestor.
 // A press is PRESS, a release after it TAP (released over the control); a tap is both at once. While held, NO_CHANGE
 // arrives every frame (and a repeat button sends its method). Each returns false when nothing took the touch
-// (no such control, or it is inactive or disabled).
+// (no such control, or it is inactive, disabled or in a panel that is out).
 public static class EZInput
 {
 	public static bool Tap(GameObject go)
@@ -118,7 +118,7 @@ public static class EZInput
 	static bool TouchItem(UIListItemContainer item, bool up)
 	{
 		UIScrollList list = EZGUIUtil.FindList(item.transform);
-		if (!item.gameObject.activeInHierarchy || !item.controlIsEnabled || (list != null && !list.controlIsEnabled))
+		if (!item.gameObject.activeInHierarchy || !item.controlIsEnabled || EZGUIUtil.InPanelOut(item.transform) || (list != null && !list.controlIsEnabled))
 			return false;
 		if (up && list != null)
 		{
@@ -130,7 +130,7 @@ public static class EZInput
 
 	static bool TouchPanel(UIPanelBase panel, bool down, bool up)
 	{
-		if (!panel.gameObject.activeInHierarchy || !panel.controlIsEnabled)
+		if (!panel.gameObject.activeInHierarchy || !panel.controlIsEnabled || EZGUIUtil.InPanelOut(panel.transform))
 			return false;
 		if (down)
 		{

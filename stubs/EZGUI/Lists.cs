@@ -97,6 +97,8 @@ public class UIScrollList : MonoBehaviour, IUIObject
 	public string methodToInvoke = "";
 	readonly List<IUIListObject> items = new List<IUIListObject>();
 	float scrollPos;
+	float scrollFrom, scrollTarget, scrollStart, scrollDuration;
+	bool scrolling;
 	bool enabledControl = true;
 	bool draggable;
 	bool dropHandled;
@@ -150,6 +152,16 @@ public class UIScrollList : MonoBehaviour, IUIObject
 			if (go != null)
 				AddItem(go);
 		}
+	}
+
+	// A scroll to an item moves the list there over its scroll time (real time), frame by frame.
+	void Update()
+	{
+		if (!scrolling)
+			return;
+		float t = (Time.realtimeSinceStartup - scrollStart) / scrollDuration;
+		scrolling = t < 1f;
+		scrollPos = scrolling ? Mathf.Lerp(scrollFrom, scrollTarget, t) : scrollTarget;
 	}
 
 	internal void InvokeMethod()
@@ -222,6 +234,7 @@ public class UIScrollList : MonoBehaviour, IUIObject
 			Drop(item, destroy);
 		items.Clear();
 		scrollPos = 0f;
+		scrolling = false;
 	}
 
 	void Drop(IUIListObject item, bool destroy)
@@ -258,11 +271,18 @@ public class UIScrollList : MonoBehaviour, IUIObject
 	public void ScrollListTo(float pos)
 	{
 		scrollPos = Mathf.Clamp01(pos);
+		scrolling = false;
 	}
 
 	public void ScrollToItem(int index, float scrollTime)
 	{
-		scrollPos = items.Count > 1 ? Mathf.Clamp01((float)index / (items.Count - 1)) : 0f;
+		scrollFrom = scrollPos;
+		scrollTarget = items.Count > 1 ? Mathf.Clamp01((float)index / (items.Count - 1)) : 0f;
+		scrollStart = Time.realtimeSinceStartup;
+		scrollDuration = scrollTime;
+		scrolling = scrollTime > 0f;
+		if (!scrolling)
+			scrollPos = scrollTarget;
 	}
 
 	public void ScrollToItem(IUIListObject item, float scrollTime)

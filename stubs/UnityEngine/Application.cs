@@ -22,7 +22,9 @@ namespace UnityEngine
 		public static string persistentDataPath { get { return PlayerPrefs.DataFolder(); } }
 
 		public static void OpenURL(string url) { Console.Out.WriteLine("OpenURL: " + url); }
-		public static void Quit() { Console.Out.WriteLine("Quit"); }
+		public static void Quit() { Console.Out.WriteLine("Quit"); hasQuit = true; }
+		// Host side: Quit was called; the host ends the run.
+		public static bool hasQuit { get; internal set; }
 
 		public static bool genuine { get { return true; } }
 		public static bool isPlaying { get { return true; } }

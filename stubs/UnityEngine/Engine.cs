@@ -54,6 +54,7 @@ namespace UnityEngine
 			suspended = 0;
 			Time.Restart();
 			Application.loadedLevelName = "";
+			Application.hasQuit = false;
 			Physics.Restart();
 			AudioListener.volume = 1f;
 			AudioListener.pause = false;
@@ -993,9 +994,9 @@ namespace UnityEngine
 			Vector3 a = self.transform.position;
 			if (other)
 			{
-				c.gameObject = other;
 				c.collider = EnabledCollider(other);
 				c.rigidbody = Collider.FindBody(other);
+				c.gameObject = c.rigidbody ? c.rigidbody.go : other;
 				Vector3 b = other.transform.position;
 				Vector3 n = a - b;
 				c.contacts = new[] { new ContactPoint((a + b) * 0.5f, n.sqrMagnitude > 0f ? n.normalized : Vector3.up, EnabledCollider(self), c.collider) };
