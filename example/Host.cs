@@ -232,7 +232,15 @@ public static class Host
 
 	public static T Add<T>(string name, GameObject parent) where T : Component
 	{
-		return Obj(name, parent).AddComponent<T>();
+		return EmitOff(Obj(name, parent).AddComponent<T>());
+	}
+
+	// An emitter starts with emit off: the scripts turn it on, or fire it with Emit(n).
+	public static T EmitOff<T>(T component) where T : Component
+	{
+		ParticleEmitter emitter = component as ParticleEmitter;
+		if (emitter != null) emitter.emit = false;
+		return component;
 	}
 
 	// A button under <parent> that sends <method> to <target> when tapped.
@@ -272,7 +280,7 @@ public static class Host
 			Type t = f.FieldType;
 			if (f.GetValue(script) as UnityEngine.Object != null || t.Assembly != typeof(GameObject).Assembly) continue;
 			if (t == typeof(GameObject)) f.SetValue(script, Obj(f.Name, script.gameObject));
-			else if (typeof(Component).IsAssignableFrom(t) && !t.IsAbstract) f.SetValue(script, Obj(f.Name, script.gameObject).AddComponent(t));
+			else if (typeof(Component).IsAssignableFrom(t) && !t.IsAbstract) f.SetValue(script, EmitOff(Obj(f.Name, script.gameObject).AddComponent(t)));
 			else if (t == typeof(Texture2D) || t == typeof(Texture)) f.SetValue(script, Named(new Texture2D(4, 4), f.Name));
 			else if (t == typeof(AudioClip)) f.SetValue(script, Named(new AudioClip(), f.Name));
 			else if (t == typeof(Material)) f.SetValue(script, Named(new Material((Shader)null), f.Name));

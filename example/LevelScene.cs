@@ -149,7 +149,7 @@ public static partial class Scenes
 		foreach (string badge in new string[] { "timeTrialBadge", "collectAllBadge", "comboScoreBadge", "allLandingsBadge" }) Host.Add<UIRadioBtn>(badge, finish);
 		level.award = Host.Panel("award", finish, false).gameObject;
 		level.award.AddComponent<AudioSource>().playOnAwake = false;
-		level.award.AddComponent<ParticleEmitter>();
+		Host.EmitOff(level.award.AddComponent<ParticleEmitter>());
 		Host.Add<SimpleSprite>("img", level.award);
 		Host.Obj("divisions", finish).SetActive(false);
 		level.timeText = LevelText("time", finish, "");
@@ -302,8 +302,6 @@ public static partial class Scenes
 			beep.playOnAwake = false;
 			beep.clip = new AudioClip { name = beep.name };
 		}
-		// The stars come on once all helmets / all targets are taken.
-		level.helmetStars.emit = level.targetStars.emit = false;
 		foreach (guiInput input in root.GetComponentsInChildren<guiInput>(true))
 		{
 			input.tutPanel = level.tutPanel;

@@ -119,6 +119,8 @@ public class LevelEndTests : IDisposable
 	{
 		levelLoad level = Ride.Level("level 1", Ride.Seen(13));
 		Ride.Start();
+		ParticleEmitter award = level.award.GetComponent<ParticleEmitter>();
+		Assert.False(award.emit);
 		Harness.Run("enter Coin/object" + Neck, "enter Target/object" + Neck, "wait 4", "enter FinishLine" + Neck, "wait 0.5", "tap finishPanel/menu");
 		Assert.Equal("Please wait for the score counting to complete", level.Messenger.GetComponentInChildren<UIActionBtn>().Text);
 		Harness.Run("wait 8");
@@ -131,6 +133,7 @@ public class LevelEndTests : IDisposable
 		Assert.Equal("[#00ff00]100", Ride.Text("combotoachieve"));
 		Assert.True(Host.Find("finishPanel/bestTime").activeSelf && Host.Find("finishPanel/bestCombo").activeSelf);
 		Assert.Equal(5, GameData.fame);
+		Assert.True(award.emit);
 		Assert.Equal(4 * 75, PlayerPrefs.GetInt("dollarsGot"));
 		Assert.True(level.nextButton.activeSelf && level.restartButton.activeSelf);
 		WWW.WaitAll(5000);
@@ -143,17 +146,24 @@ public class LevelEndTests : IDisposable
 		Assert.Equal("level 2", GameData.levelToLoad);
 	}
 
+	static int Badge(string name)
+	{
+		return Host.Find("finishPanel/" + name).GetComponent<UIRadioBtn>().StateNum;
+	}
+
 	// Met objectives show green, missed ones orange; fame and awesomes come only the first time each is met.
 	[Fact]
 	public void ObjectivesMetOrMissedAndFameOnlyTheFirstTime()
 	{
-		levelLoad level = Ride.Level("level 1", Ride.Seen(13));
+		levelLoad level = Ride.Level("level 1", Ride.Seen(13, 18));
 		Ride.Start();
-		Harness.Run("enter Coin/object" + Neck, "enter CheckPoint" + Neck, "wait 2", "enter FinishLine" + Neck, "wait 8");
+		Harness.Run("enter Coin/object" + Neck, "enter CheckPoint" + Neck, "wait 41", "enter FinishLine" + Neck, "wait 8");
 		Assert.Equal("[#ff7200]0/1", Ride.Text("targetstoland"));
+		Assert.Equal("[#ff7200]0:40", Ride.Text("timetobeat"));
 		Assert.Equal("[#00ff00]1/1", Ride.Text("coinstocollect"));
-		Assert.Equal(4, GameData.fame);
-		Assert.Contains("alllandings=\"0\" allcoins=\"1\"", Played("level 1"));
+		Assert.Equal(new int[] { 1, 1, 0 }, new int[] { Badge("allLandingsBadge"), Badge("timeTrialBadge"), Badge("collectAllBadge") });
+		Assert.Equal(3, GameData.fame);
+		Assert.Contains("timetrial=\"0\" alllandings=\"0\" allcoins=\"1\"", Played("level 1"));
 
 		Harness.Run("tap restart", "wait 4");
 		Assert.Equal(Color.white, Host.Find("CheckPoint/object/flag").renderer.material.color);

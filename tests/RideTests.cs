@@ -69,6 +69,8 @@ public class RideTests : System.IDisposable
 		Assert.Equal("0/3", Ride.Text("helmets"));
 		Assert.Equal("0/2", Ride.Text("targets"));
 		Assert.Equal(11, GameObject.Find("Level Objects").transform.childCount);
+		foreach (UIRadioBtn badge in new UIRadioBtn[] { level.timeTrialBadge, level.collectAllCoinsBadge, level.allLandingsBadge, level.comboScoreBadge })
+			Assert.Equal(1, badge.StateNum);
 		Assert.True(level.levelStart.IsShowing && Host.Find("levelStart/start").activeSelf);
 		Assert.True(Time.timeScale < 0.001f);
 

@@ -309,6 +309,12 @@ public class UIRadioBtn : AutoSpriteControlBase
 {
 	bool btnValue;
 
+	// A new radio button is in its false state.
+	public UIRadioBtn()
+	{
+		SetState(1);
+	}
+
 	public bool Value
 	{
 		get { return btnValue; }
