@@ -30,7 +30,7 @@ public class CareerTests
 		return Host.Find(path).GetComponent<SpriteText>().Text;
 	}
 
-	static int Mark(string path)
+	internal static int Mark(string path)
 	{
 		return Host.Find(path).GetComponent<UIRadioBtn>().StateNum;
 	}

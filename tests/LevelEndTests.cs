@@ -146,11 +146,6 @@ public class LevelEndTests : IDisposable
 		Assert.Equal("level 2", GameData.levelToLoad);
 	}
 
-	static int Badge(string name)
-	{
-		return Host.Find("finishPanel/" + name).GetComponent<UIRadioBtn>().StateNum;
-	}
-
 	// Met objectives show green, missed ones orange; fame and awesomes come only the first time each is met.
 	[Fact]
 	public void ObjectivesMetOrMissedAndFameOnlyTheFirstTime()
@@ -161,7 +156,7 @@ public class LevelEndTests : IDisposable
 		Assert.Equal("[#ff7200]0/1", Ride.Text("targetstoland"));
 		Assert.Equal("[#ff7200]0:40", Ride.Text("timetobeat"));
 		Assert.Equal("[#00ff00]1/1", Ride.Text("coinstocollect"));
-		Assert.Equal(new int[] { 1, 1, 0 }, new int[] { Badge("allLandingsBadge"), Badge("timeTrialBadge"), Badge("collectAllBadge") });
+		Assert.Equal(new int[] { 1, 1, 0 }, new int[] { CareerTests.Mark("finishPanel/allLandingsBadge"), CareerTests.Mark("finishPanel/timeTrialBadge"), CareerTests.Mark("finishPanel/collectAllBadge") });
 		Assert.Equal(3, GameData.fame);
 		Assert.Contains("timetrial=\"0\" alllandings=\"0\" allcoins=\"1\"", Played("level 1"));
 

@@ -228,11 +228,6 @@ public class OnlineTests
 		});
 	}
 
-	static int Accepted(int item)
-	{
-		return Host.Find("ChallengesList/" + item + "/accepted").GetComponent<UIRadioBtn>().StateNum;
-	}
-
 	[Fact]
 	public void TheMenuBadgeCountsChallengesTheListGroupsThemByLevelAndAPickLoadsThatLevel()
 	{
@@ -256,7 +251,7 @@ public class OnlineTests
 			Assert.Equal("Challenges", Text("levelStart/title"));
 			Assert.Equal("Ann", Text("ChallengesList/0/name"));
 			Assert.Equal("700", Text("ChallengesList/1/score"));
-			Assert.Equal(new int[] { 0, 1 }, new int[] { Accepted(0), Accepted(1) });
+			Assert.Equal(new int[] { 0, 1 }, new int[] { CareerTests.Mark("ChallengesList/0/accepted"), CareerTests.Mark("ChallengesList/1/accepted") });
 			Assert.Equal("2", Text("levelStart/notification"));
 		});
 	}
