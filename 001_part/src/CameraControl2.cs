@@ -1,6 +1,7 @@
 using UnityEngine;
 
 [AddComponentMenu("Camera-Control/Smooth Follow")]
+[ExecuteInEditMode]
 [System.Serializable]
 public class CameraControl2 : MonoBehaviour
 {

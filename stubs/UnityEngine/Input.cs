@@ -1,4 +1,4 @@
-// Stand-in for Unity 4's UnityEngine input and device classes (Input, Screen, SystemInfo, QualitySettings, GUILayout, Debug, AddComponentMenu, AndroidJavaObject; not the real engine): written for this project's scripts.
+// Stand-in for Unity 4's UnityEngine input and device classes (Input, Screen, SystemInfo, QualitySettings, GUILayout, Debug, AddComponentMenu, ExecuteInEditMode, AndroidJavaObject; not the real engine): written for this project's scripts.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -194,6 +194,12 @@ namespace UnityEngine
 	{
 		public AddComponentMenu(string menuName) { componentMenu = menuName; }
 		public string componentMenu { get; private set; }
+	}
+
+	// Marks a script that Unity's editor also runs outside play mode; there is no editor here.
+	[AttributeUsage(AttributeTargets.Class, AllowMultiple = false)]
+	public sealed class ExecuteInEditMode : Attribute
+	{
 	}
 
 	// This is not Android: calls answer default values; an AndroidJavaObject result is a blank object.
