@@ -156,6 +156,9 @@ public class CareerTests
 		Assert.Equal("", Host.Find("messenger/text").GetComponent<UIActionBtn>().Text);
 		Harness.Run("tap career/0", "wait 1", "tap backBtn");
 		Assert.Equal("2/4", Text("career/0/count"));
+		// Back while the cards are still coming in: no card follows the courses.
+		Harness.Run("tap career/0", "tap backBtn", "wait 1");
+		Assert.Equal(2, Host.Find("career").GetComponent<UIScrollList>().Count);
 		Harness.Run("tap career/1", "wait 1", "key Escape");
 		Assert.Equal("0/2", Text("career/1/count"));
 		Assert.Contains("scene: Menu", Harness.Run("key Escape"));

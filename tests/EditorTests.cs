@@ -34,8 +34,17 @@ public class EditorTests : System.IDisposable
 		return list;
 	}
 
+	// On a device whose numbers take a decimal comma the level file still holds points.
 	[Fact]
 	public void SavedLevelIsRebuiltWithTheSameObjects()
+	{
+		System.Globalization.CultureInfo culture = System.Globalization.CultureInfo.CurrentCulture;
+		System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+		try { SaveAndRebuild(); }
+		finally { System.Globalization.CultureInfo.CurrentCulture = culture; }
+	}
+
+	static void SaveAndRebuild()
 	{
 		OpenEditor();
 		Harness.Run("send LevelLoader fixItem 1", "send LevelLoader fixItem 1", "send LevelLoader fixItem 2", "send LevelLoader fixItem 3");
@@ -49,6 +58,7 @@ public class EditorTests : System.IDisposable
 		string saved = File.ReadAllText(Path.Combine(Harness.DataFolder, "level 1.txt"));
 		Assert.Contains("<object type=\"Dollar\" vis=\"False\"", saved);
 		Assert.Contains("<object type=\"Target\" x=\"40\" y=\"3\" z=\"0\" rx=\"0\" ry=\"0\" rz=\"30\"/>", saved);
+		Assert.Contains("<object type=\"Coin\" x=\"19.9\" y=\"2.1\"", saved);
 		Harness.Run("load editorHUB", "wait 2");
 		Assert.Equal(before, LevelObjects());
 		Assert.Equal(7, before.Count);

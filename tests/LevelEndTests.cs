@@ -80,8 +80,8 @@ public class LevelEndTests : IDisposable
 		Assert.Equal(1f, Time.timeScale);
 	}
 
-	// Soft hits and harmless parts do nothing; a Hammer, Spikes or the helmet on the ceiling always crash; with no
-	// checkpoint the level restarts.
+	// Soft hits and harmless parts do nothing; a Hammer or Spikes always crash, the helmet on the ceiling only from
+	// another body; with no checkpoint the level restarts; a hard hit from a collider with no parent crashes too.
 	[Fact]
 	public void OnlyHardOrDeadlyHitsCrashAndWithoutACheckpointTheLevelRestarts()
 	{
@@ -97,8 +97,10 @@ public class LevelEndTests : IDisposable
 		Assert.Equal("0/1", Ride.Text("helmets"));
 		Harness.Run("wait 4", "hit" + Neck + " Hammer/object/Hammer");
 		Assert.Equal(2, PlayerPrefs.GetInt("timesDied"));
-		// The helmet belongs to the bike's body: the ceiling hit by it is hit by MainBody, which has no force check.
+		// The helmet belongs to the bike's body: the ceiling hit by it is hit by MainBody, which is left out.
 		Assert.Equal("HeadBumb\n", Harness.Run("wait 6", "hit Ceiling MainBody/max_Neck/ActiveHelmet 20"));
+		Assert.Equal(2, PlayerPrefs.GetInt("timesDied"));
+		Harness.Run("wait 4", "press Button_Arrow_F", "wait 1", "hit" + Neck + " boulder", "release Button_Arrow_F");
 		Assert.Equal(3, PlayerPrefs.GetInt("timesDied"));
 	}
 
@@ -123,6 +125,7 @@ public class LevelEndTests : IDisposable
 		Assert.False(award.emit);
 		Harness.Run("enter Coin/object" + Neck, "enter Target/object" + Neck, "wait 4", "enter FinishLine" + Neck, "wait 0.5", "tap finishPanel/menu");
 		Assert.Equal("Please wait for the score counting to complete", level.Messenger.GetComponentInChildren<UIActionBtn>().Text);
+		Assert.DoesNotContain("scene:", Harness.Run("key Escape", "frames 3"));
 		Harness.Run("wait 8");
 		int seconds = Ride.Score.roundedRestSeconds;
 		Assert.Equal("5,500", Ride.Text("finishPanel/score"));
@@ -201,6 +204,17 @@ public class LevelEndTests : IDisposable
 		Harness.Run("key Menu", "wait 1", "key Escape", "wait 2");
 		Assert.False(level.optionsPanel.IsShowing);
 		Assert.Contains("scene: levelSelect", Harness.Run("key Escape", "frames 3"));
+	}
+
+	// Escape on the start panel, which holds the level still, loads the next scene at full speed.
+	[Fact]
+	public void EscapeBeforeTheStartLeavesForTheLevelSelectAtFullSpeed()
+	{
+		Ride.Level("level 1");
+		Assert.True(Time.timeScale < 0.001f);
+		Assert.Contains("scene: loader", Harness.Run("key Escape"));
+		Assert.Equal(1f, Time.timeScale);
+		Assert.Contains("scene: levelSelect", Harness.Run("frames 3"));
 	}
 
 	// The lock lets the buttons be dragged and saves the layout the next level starts with; the tilt toggle hides the

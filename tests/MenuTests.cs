@@ -29,15 +29,9 @@ public class MenuTests
 		return Host.Find(path).animation.isPlaying;
 	}
 
-	static string Day(int daysAgo)
+	static string Day(int daysAgo, int yearsAgo = 0)
 	{
-		return "lastdate=" + DateTime.Now.AddDays(-daysAgo).ToBinary();
-	}
-
-	// The pot's "next day" compares month and day only; around a month's end the tests of it are skipped.
-	static bool YesterdayInThisMonth()
-	{
-		return DateTime.Now.AddDays(-1).Month == DateTime.Now.Month;
+		return "lastdate=" + DateTime.Now.AddYears(-yearsAgo).AddDays(-daysAgo).ToBinary();
 	}
 
 	[Fact]
@@ -159,7 +153,6 @@ public class MenuTests
 	[Fact]
 	public void NextDayShowsThePotToItsDayAndCollectPaysSavesAndRestarts()
 	{
-		if (!YesterdayInThisMonth()) return;
 		Harness.Begin("Menu", "shouldShowPot=1", "potNum=3", Day(1));
 		Harness.Run("wait 0.5");
 		Assert.True(In("awesomePot"));
@@ -195,7 +188,14 @@ public class MenuTests
 		Harness.Run("wait 0.5");
 		Assert.True(In("awesomePot") && Playing("awesomePanel1"));
 		Assert.False(Playing("awesomePanel2"));
-		if (!YesterdayInThisMonth()) return;
+		// The same day or the next one a year back is a gap: the pot starts again.
+		foreach (string yearAgo in new string[] { Day(0, 1), Day(1, 1) })
+		{
+			Harness.Begin("Menu", "shouldShowPot=1", "potNum=4", yearAgo);
+			Harness.Run("wait 0.5");
+			Assert.True(In("awesomePot") && Playing("awesomePanel1"));
+			Assert.False(Playing("awesomePanel2"));
+		}
 		Harness.Begin("Menu", "shouldShowPot=1", "potNum=5", "dontShowLogin=1", Day(1));
 		Assert.Equal(Vector3.zero, Host.Find("awesomerPot").transform.localScale);
 		Harness.Run("tap collectpot", "wait 0.5");
@@ -211,6 +211,7 @@ public class MenuTests
 		Harness.Run("tap fbconnect", "frames 5");
 		Assert.False(FacebookAndroid.isSessionValid());
 		Assert.Equal("", PlayerPrefs.GetString("fbid"));
+		// No FB_EMAIL: the account gives no email, as when that permission is declined.
 		Environment.SetEnvironmentVariable("FB_ID", "1001");
 		Environment.SetEnvironmentVariable("FB_NAME", "Ann Rider");
 		Environment.SetEnvironmentVariable("FB_FRIENDS", "7:Bob:1,8:Cy:0,9:Dee");

@@ -304,8 +304,14 @@ public class OnlineTests
 			Harness.Run("tap byScore", "wait 1");
 			Assert.Equal("Scores", Text("leaderPanel/Type"));
 			Assert.StartsWith("1. [#ffffff]Bob", Row(0));
-			Harness.Run("tap closeLeaderboards", "wait 1");
+			Harness.Run("tap byTimes", "wait 1", "tap closeLeaderboards", "wait 1");
 			Assert.True(ann.finishPanel.IsShowing && !ann.leaderPanel.IsShowing);
+			// Opened again, the board is ranked by score once more.
+			Harness.Run("tap leaderboards", "wait 1");
+			Reply();
+			Assert.Equal("Scores", Text("leaderPanel/Type"));
+			Assert.StartsWith("1. [#ffffff]Bob", Row(0));
+			Assert.StartsWith("2. [#ffff55]Me", Row(1));
 		});
 	}
 

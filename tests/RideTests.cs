@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -89,6 +90,19 @@ public class RideTests : System.IDisposable
 		Assert.StartsWith("[#ff0000]0:45", Ride.Text("timer"));
 	}
 
+	// A custom level is found in, and read from, the custom list.
+	[Fact]
+	public void ACustomLevelIsReadFromTheCustomList()
+	{
+		Harness.Begin("Menu");
+		Harness.Run("load levelSelect");
+		File.WriteAllText(Path.Combine(Harness.DataFolder, "customLevels.txt"), "<customLevels>\n<level key =\"m1\" fame=\"0\" id=\"level 1\" levelname=\"My Ride\" status=\"pending\" course=\"beach\" highscore=\"0\" bestcombo=\"0\" besttime=\"180\" timetrial=\"0\" alllandings=\"0\" allcoins=\"0\" comboscore=\"0\" timetobeat=\"40\" scoretobeat=\"100\" />\n</customLevels>\n");
+		GameData.Type = GameData.levelType.custom;
+		GameData.levelToLoad = "level 1";
+		Harness.Run("load levelHUB", "wait 1");
+		Assert.Equal("level name\n[#ffa200]My Ride[#ffffff]", Ride.Text("levelName"));
+	}
+
 	[Fact]
 	public void AJumpAndAHeldFlipBankFrontflipTimesSmIntoTheScore()
 	{
@@ -113,6 +127,10 @@ public class RideTests : System.IDisposable
 		Assert.Contains("PERFECT LANDING[#FFFFFF]x1000", Ride.Text("combo"));
 		Assert.Equal(1, Ride.Score.onFire);
 		Assert.True(level.playerScript.onFireGO.activeSelf && level.playerScript.wheelsFire.emit);
+		// A new trick on fire adds half its points once the fire lapses, to the score kept as to the one shown.
+		Harness.Run("enter Target/object MainBody/max_Neck", "wait 10");
+		Assert.Equal(0, Ride.Score.onFire);
+		Assert.Equal(Ride.Score.realScore.ToString("#,##"), Ride.Text("Score_Text"));
 	}
 
 	[Fact]
@@ -185,6 +203,7 @@ public class RideTests : System.IDisposable
 		Assert.Equal("FRONTFLIPx2:1000", Combo(s, "FRONTFLIP", "landed", "FRONTFLIP"));
 		Assert.Equal("FRONTFLIP:1000 DOUBLE FRONTFLIP:2500", Combo(s, "FRONTFLIP", "landed", "FRONTFLIP", "FRONTFLIP"));
 		Assert.Equal("BACKFLIP:1000 HANGOVER:4000", Combo(s, "BACKFLIP", "landed", "BACKFLIP", "FRONTFLIP"));
+		Assert.Equal("BACKFLIP:1000 FRONTFLIPx2:1000", Combo(s, "FRONTFLIP", "landed", "BACKFLIP", "FRONTFLIP"));
 
 		Combo(s, "FRONTFLIP");
 		s.kill();

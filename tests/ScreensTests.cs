@@ -174,16 +174,17 @@ public class ScreensTests
 		GameData.fame = 40;
 		Assert.Contains("points text=\"40\"", Harness.Run("load fameChart", "show maxPanel"));
 		Harness.Run("wait 1.05");
-		Assert.Equal(0.15f, Scrolled(0.1f), 3);
+		Assert.Equal(0.05f, Scrolled(0.1f), 3);
 		string chart = Harness.Run("wait 1", "show chartList");
-		Assert.Contains("chartList (scroll 1)", chart);
-		Assert.Contains("  rival9 at (0.0, -8.0, 0.0)\n    pos text=\"\"\n  max at (0.0, -9.0, 0.0)\n    pos text=\"10\"", chart);
+		Assert.Equal(3f / 9f, GameObject.Find("chartList").GetComponent<UIScrollList>().ScrollPosition, 3);
+		Assert.Contains("  rival3 at (0.0, -2.0, 0.0)\n    pos text=\"\"\n  rival4 at (0.0, -3.0, 0.0)\n    pos text=\"4\"", chart);
+		Assert.Contains("  max at (0.0, -9.0, 0.0)\n    pos text=\"10\"", chart);
 		float x = GameObject.Find("chartCamera").transform.position.x;
 		Harness.Run("wait 5");
 		Assert.Equal(x + 1f, GameObject.Find("chartCamera").transform.position.x, 3);
 	}
 
-	// The rank gives the scroll time, 2 s / rank for the whole list: in 0.1 s it moves rank * 0.05.
+	// The list scrolls to the row of the rank (rank / 9 of the list) in 2 s / rank: in 0.1 s it moves rank * rank / 180.
 	[Theory]
 	[InlineData(35, 4)]
 	[InlineData(2, 9)]
@@ -192,7 +193,9 @@ public class ScreensTests
 		Harness.Begin("warningSign");
 		GameData.fame = fame;
 		Harness.Run("load fameChart", "wait 1.05");
-		Assert.Equal(rank * 0.05f, Scrolled(0.1f), 3);
+		Assert.Equal(rank * rank / 180f, Scrolled(0.1f), 3);
+		Harness.Run("wait 2");
+		Assert.Equal(rank / 9f, GameObject.Find("chartList").GetComponent<UIScrollList>().ScrollPosition, 3);
 	}
 
 	[Fact]
@@ -211,12 +214,13 @@ public class ScreensTests
 		PackedSprite curtain = Host.Add<PackedSprite>("curtain", null);
 		curtain.gameObject.AddComponent<fadeto>();
 		GameData.fame = 12;
+		GameData.gameScore = 4321;
 		profile card = Host.Fill(Host.Add<profile>("profile", null));
 		Harness.Run("frames 1");
 		Assert.False(droid.gameObject.activeSelf);
 		Assert.Equal("Google Play", droid.changeText.Text);
 		Assert.Equal("12", card.famePoints.Text);
-		Assert.Equal("[#ffff00]Game Score: [#ffffff]0 points", card.gameScore.Text);
+		Assert.Equal("[#ffff00]Game Score: [#ffffff]4,321 points", card.gameScore.Text);
 		GameData.gameScore = 12345;
 		card.setScore();
 		Assert.Equal("[#ffff00]Game Score: [#ffffff]12,345 points", card.gameScore.Text);

@@ -18,23 +18,23 @@ public class BikeScript : MonoBehaviour {
 		rigidbody.centerOfMass = cmass;
 		
 		// GetKeyDown fires once per press, so each "w" press gives one upward velocity change of
-		// 10. The held keys below act every frame.
+		// 10. The held keys below act every frame, scaled by the frame's time.
 		if( Input.GetKeyDown("w") ) { 	
 			rigidbody.AddForce(Vector3.up*10,ForceMode.VelocityChange);
 			print("jump");
 		}
 		if (Input.GetKey(KeyCode.RightArrow)) {
-			BackWheel.rigidbody.AddTorque(-Vector3.forward*100,ForceMode.Acceleration);
+			BackWheel.rigidbody.AddTorque(-Vector3.forward*100*Time.deltaTime,ForceMode.VelocityChange);
 		}
 		if (Input.GetKey(KeyCode.LeftArrow)) {
-			BackWheel.rigidbody.AddTorque(Vector3.forward*100,ForceMode.Acceleration);
+			BackWheel.rigidbody.AddTorque(Vector3.forward*100*Time.deltaTime,ForceMode.VelocityChange);
 		}
 		if( Input.GetKey("d") ) { 		
-			rigidbody.AddTorque(-Vector3.forward*50,ForceMode.Acceleration);
+			rigidbody.AddTorque(-Vector3.forward*50*Time.deltaTime,ForceMode.VelocityChange);
 			print("flip");
 		}
 		if( Input.GetKey("a") ) { 		
-			rigidbody.AddTorque(Vector3.forward*50,ForceMode.Acceleration);
+			rigidbody.AddTorque(Vector3.forward*50*Time.deltaTime,ForceMode.VelocityChange);
 			print("flip");
 		}
 		

@@ -29,10 +29,6 @@ public class FameChartScript : MonoBehaviour {
 		
 		int count=0;
 		bool foundPlace=false;
-		// The scroll target is taken here while maxIndex still points to the last item. The rank
-		// search below does not change it.
-		maxListItem =scrollList.GetItem(maxIndex);
-		print (scrollList.GetItem(maxIndex));
 		foreach(int rivalPoints in points) {
 			// Strict comparison: the first rival with fewer points than the player gives maxIndex.
 			// A tie does not count. If none is lower, maxIndex stays at the last item.
@@ -42,6 +38,9 @@ public class FameChartScript : MonoBehaviour {
 			}
 			count++;
 		}
+		// The scroll target is the player's place found above.
+		maxListItem =scrollList.GetItem(maxIndex);
+		print (scrollList.GetItem(maxIndex));
 		print (maxListItem.Index);
 		for(int i = maxListItem.Index;i <scrollList.Count ;i++) {
 			IUIListObject rival = scrollList.GetItem(i);
@@ -52,8 +51,8 @@ public class FameChartScript : MonoBehaviour {
 			rivalPos.Text= string.Empty + (i+1);
 			
 		}
-		// Scroll time shrinks as maxIndex grows, e.g. 2 / 4 = 0.5 s.
-		scrollList.ScrollToItem(maxListItem,2.0f/maxIndex);
+		// Scroll time shrinks as maxIndex grows, e.g. 2 / 4 = 0.5 s; the first place takes 2 s.
+		scrollList.ScrollToItem(maxListItem,2.0f/Mathf.Max(maxIndex,1));
 	}
 	
 	// Update is called once per frame

@@ -1087,7 +1087,7 @@ public class GameData : MonoBehaviour
 			//Fetch ombinations of Facebook Details
 			
 			fbid = ht["id"].ToString();
-			email = ht["email"].ToString();
+			email = Convert.ToString(ht["email"]);
 			email = email.Replace("&#x0040;","@");
 
 			name = ht["name"].ToString();
@@ -1107,7 +1107,7 @@ public class GameData : MonoBehaviour
 				fblogout.transform.localScale = new Vector3(1f,1f,1f);
 			}
 			
-			string url = "http://www.gamestudio.example/games/maxfastwheel/adduser.php";
+			string url = "https://www.gamestudio.example/games/maxfastwheel/adduser.php";
 			WWWForm form = new WWWForm();
 			form.AddField("UserID", UserID);
 			form.AddField("udid",gcid);

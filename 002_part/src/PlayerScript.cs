@@ -978,8 +978,6 @@ transform.rotation = Quaternion.Lerp(transform.rotation,rotation,Time.deltaTime*
 			if(wheelieTimeWindow<=0){
 				doingWheelie=false;
 				wheelieTimeWindow=0.2f;
-			}else{
-				wheelieTimeWindow-=Time.deltaTime;
 			}
 	}
 	
@@ -1653,7 +1651,7 @@ public void playTrick() {
 		     // speed squared exceeds 20 or speed squared exceeds 5.
 		     if(contact.thisCollider.name=="max_Neck"){
 				 
-				 if(contact.otherCollider.transform.parent.parent!=null && contact.otherCollider.transform.parent.parent.gameObject.name=="Tube"){
+				 if(contact.otherCollider.transform.parent!=null && contact.otherCollider.transform.parent.parent!=null && contact.otherCollider.transform.parent.parent.gameObject.name=="Tube"){
 					 return;
 				 }
 				 if(contact.otherCollider.gameObject.name=="Cube" || contact.otherCollider.gameObject.name=="cone"){

@@ -27,6 +27,8 @@ public static class StringExtensions
 			}
 			catch
 			{
+				// Not a code: the marker stays.
+				array[i] = "&#x" + array[i];
 			}
 		}
 		return string.Join(string.Empty, array);

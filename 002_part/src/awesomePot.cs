@@ -45,9 +45,9 @@ public class awesomePot : MonoBehaviour
 		// lastdate holds DateTime.ToBinary as text. Non-numeric text makes Convert throw.
 		long dateData = Convert.ToInt64(PlayerPrefs.GetString("lastdate"));
 		DateTime d = DateTime.FromBinary(dateData);
-		// Only month and day are compared. Same day does nothing, the calendar next day continues
-		// the pot, and any other gap restarts it.
-		if (d.Month == this.currentDate.Month && d.Day == this.currentDate.Day)
+		// Calendar dates are compared. Same day does nothing, the calendar next day continues the
+		// pot, and any other gap restarts it.
+		if (d.Date == this.currentDate.Date)
 		{
 			if (GameData.menuStoreIsOpen == 0)
 			{
@@ -64,7 +64,7 @@ public class awesomePot : MonoBehaviour
 				MonoBehaviour.print("DEBUG POT: Same day. Doing Nothing");
 			}
 		}
-		else if ((d.Month == this.currentDate.Month && d.Day + 1 == this.currentDate.Day) || (d.Month + 1 == this.currentDate.Month && d.Day == 31 && this.currentDate.Day == 1) || (d.Month + 1 == this.currentDate.Month && d.Day == 30 && this.currentDate.Day == 1))
+		else if (d.Date.AddDays(1) == this.currentDate.Date)
 		{
 			if (GameData.debug)
 			{

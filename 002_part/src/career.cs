@@ -160,10 +160,7 @@ public class career : MonoBehaviour
                 if (foundC == 1) // no course found - create new
                 {
                     courseClass cc;
-                    // The rule for a newly created course differs from the one above: here the
-                    // first level of a course counts as open under unlockedAll even if it is a
-                    // challenge.
-                    if (fame <= GameData.fame || GameData.unlockedAll == 1)  // fame or all levels opened
+                    if (fame <= GameData.fame || (GameData.unlockedAll == 1 && id.IndexOf("challenge") < 0))  // fame or all levels opened
                     {
                         cc = new courseClass(course, 1, 1);
                     }
@@ -213,6 +210,8 @@ public class career : MonoBehaviour
 
     void showCourses()
     {
+        // A course's level cards may still be coming in; they stop before the list is redrawn.
+        StopAllCoroutines();
         scrollList.ClearList(true);
         scrollList.snap = false;
         backBtn.SetActive(false);

@@ -250,7 +250,7 @@ public class facebookFriendLists : MonoBehaviour {
 		}
 		else
 		{
-			Debug.Log("WWW Error: "+ www.text);
+			Debug.Log("WWW Error: "+ www.error);
 		}					
 		
 	}
@@ -299,7 +299,7 @@ public class facebookFriendLists : MonoBehaviour {
 			PlayerPrefs.SetInt("RandomStrangers" , randomStrangers-1 );
 			randomNotification.Text = (randomStrangers-1).ToString ();
 		} else {
-			Debug.Log ("WWW Error: "+ www.text);
+			Debug.Log ("WWW Error: "+ www.error);
 		}			
 		challenging = 0;
 	}
@@ -341,7 +341,7 @@ public class facebookFriendLists : MonoBehaviour {
 		fbpanel.BringIn();
 		control.ScrollListTo ( 0 );
 		
-		if (control.Count == 0) {
+		if (control.Count == 0 && control2.Count == 0) {
 			if(GameData.FBFriendsPlaying != null){				
 				// For friends that are playing, we send a direct challenge on the server
 				foreach( GameData.facebookFriend friend in GameData.FBFriendsPlaying) {

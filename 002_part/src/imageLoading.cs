@@ -41,8 +41,9 @@ public class imageLoading : MonoBehaviour {
             {
                 float width = img.width;
                 float height = img.height;
-                float imgWidth = imageRequest.texture.width;
-                float imgHeight = imageRequest.texture.height;
+                Texture2D picture = imageRequest.texture;
+                float imgWidth = picture.width;
+                float imgHeight = picture.height;
                 // Keeps the aspect ratio inside the sprite box: a 100x50 picture in a 40x40 sprite
                 // becomes 40x20.
                 if (imgWidth > imgHeight)
@@ -55,7 +56,7 @@ public class imageLoading : MonoBehaviour {
                 }
                 img.SetSize(width, height);
                 Rect uvs = Rect.MinMaxRect(0, 0, 1, 1);
-                img.SetTexture(imageRequest.texture);
+                img.SetTexture(picture);
                 img.SetUVs(uvs);
             }
             else
@@ -65,6 +66,7 @@ public class imageLoading : MonoBehaviour {
                     print("DEBUG: error loading pic from FB");
                 }
             }
+            imageRequest.Dispose();
         }
     }
 }

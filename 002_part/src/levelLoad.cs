@@ -5,6 +5,7 @@ using UnityEngine;
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 
 public class levelLoad : MonoBehaviour
 {
@@ -567,7 +568,7 @@ public class levelLoad : MonoBehaviour
         if ((GameData.theSourceFile != null && GameData.theSourceFile.Exists) && (!localLoad))
         {
             //Pass the file path and file name to the StreamReader constructor
-            string result = Streams.Read(Application.persistentDataPath + "/careerLevels.txt"); 
+            string result = Streams.Read(GameData.theSourceFile.FullName); 
             GameData.reader = new StringReader(result);
             GameData.reader2 = new StringReader(result);
         }
@@ -927,8 +928,8 @@ public class levelLoad : MonoBehaviour
                 string rx = objectNode["@rx"] as string;
                 string ry = objectNode["@ry"] as string;
                 string rz = objectNode["@rz"] as string;
-                Vector3 pos = new Vector3(float.Parse(x), float.Parse(y), float.Parse(z));
-                Vector3 rot = new Vector3(float.Parse(rx), float.Parse(ry), float.Parse(rz));
+                Vector3 pos = new Vector3(float.Parse(x, CultureInfo.InvariantCulture), float.Parse(y, CultureInfo.InvariantCulture), float.Parse(z, CultureInfo.InvariantCulture));
+                Vector3 rot = new Vector3(float.Parse(rx, CultureInfo.InvariantCulture), float.Parse(ry, CultureInfo.InvariantCulture), float.Parse(rz, CultureInfo.InvariantCulture));
 
                 GameObject go = (GameObject)Instantiate(Resources.Load("LevelObjects/" + type));
                
@@ -1067,12 +1068,12 @@ public class levelLoad : MonoBehaviour
             {
                 strBuilder.AppendLine("<object type=\"" + go.name + 
                                         "\" vis=\"" + go.transform.GetChild(0).gameObject.activeSelf + 
-                                        "\" x=\"" + go.transform.position.x + 
-                                        "\" y=\"" + go.transform.position.y + 
-                                        "\" z=\"" + go.transform.position.z + 
-                                        "\" rx=\"" + go.transform.GetChild(0).transform.eulerAngles.x + 
-                                        "\" ry=\"" + go.transform.GetChild(0).transform.eulerAngles.y + 
-                                        "\" rz=\"" + go.transform.GetChild(0).transform.eulerAngles.z + "\"/>");
+                                        "\" x=\"" + go.transform.position.x.ToString(CultureInfo.InvariantCulture) + 
+                                        "\" y=\"" + go.transform.position.y.ToString(CultureInfo.InvariantCulture) + 
+                                        "\" z=\"" + go.transform.position.z.ToString(CultureInfo.InvariantCulture) + 
+                                        "\" rx=\"" + go.transform.GetChild(0).transform.eulerAngles.x.ToString(CultureInfo.InvariantCulture) + 
+                                        "\" ry=\"" + go.transform.GetChild(0).transform.eulerAngles.y.ToString(CultureInfo.InvariantCulture) + 
+                                        "\" rz=\"" + go.transform.GetChild(0).transform.eulerAngles.z.ToString(CultureInfo.InvariantCulture) + "\"/>");
                 dollarCounter++;
                 if (!go.transform.GetChild(0).gameObject.activeSelf)
                 {
@@ -1084,11 +1085,11 @@ public class levelLoad : MonoBehaviour
                 Transform gameobject = go.transform.FindChild("object");
                 if (gameobject)
                 {
-                    strBuilder.AppendLine("<object type=\"" + go.name + "\" x=\"" + go.transform.position.x + "\" y=\"" + go.transform.position.y + "\" z=\"" + go.transform.position.z + "\" rx=\"" + gameobject.eulerAngles.x + "\" ry=\"" + gameobject.eulerAngles.y + "\" rz=\"" + gameobject.eulerAngles.z + "\"/>");
+                    strBuilder.AppendLine("<object type=\"" + go.name + "\" x=\"" + go.transform.position.x.ToString(CultureInfo.InvariantCulture) + "\" y=\"" + go.transform.position.y.ToString(CultureInfo.InvariantCulture) + "\" z=\"" + go.transform.position.z.ToString(CultureInfo.InvariantCulture) + "\" rx=\"" + gameobject.eulerAngles.x.ToString(CultureInfo.InvariantCulture) + "\" ry=\"" + gameobject.eulerAngles.y.ToString(CultureInfo.InvariantCulture) + "\" rz=\"" + gameobject.eulerAngles.z.ToString(CultureInfo.InvariantCulture) + "\"/>");
                 }
                 else
                 {
-                    strBuilder.AppendLine("<object type=\"" + go.name + "\" x=\"" + go.transform.position.x + "\" y=\"" + go.transform.position.y + "\" z=\"" + go.transform.position.z + "\" rx=\"" + go.transform.GetChild(0).transform.eulerAngles.x + "\" ry=\"" + go.transform.GetChild(0).transform.eulerAngles.y + "\" rz=\"" + go.transform.GetChild(0).transform.eulerAngles.z + "\"/>");
+                    strBuilder.AppendLine("<object type=\"" + go.name + "\" x=\"" + go.transform.position.x.ToString(CultureInfo.InvariantCulture) + "\" y=\"" + go.transform.position.y.ToString(CultureInfo.InvariantCulture) + "\" z=\"" + go.transform.position.z.ToString(CultureInfo.InvariantCulture) + "\" rx=\"" + go.transform.GetChild(0).transform.eulerAngles.x.ToString(CultureInfo.InvariantCulture) + "\" ry=\"" + go.transform.GetChild(0).transform.eulerAngles.y.ToString(CultureInfo.InvariantCulture) + "\" rz=\"" + go.transform.GetChild(0).transform.eulerAngles.z.ToString(CultureInfo.InvariantCulture) + "\"/>");
                 }
             }
         }
@@ -1226,7 +1227,7 @@ public class levelLoad : MonoBehaviour
     {
         if (tt > 0)
         {
-            timetobeat.Text = "[#fffff]" + formatedTime(tttobeat);
+            timetobeat.Text = "[#ffffff]" + formatedTime(tttobeat);
         }
         else if (tt > -1)
         {
@@ -1244,7 +1245,7 @@ public class levelLoad : MonoBehaviour
 
         if (cs > 0)
         {
-            combotoachieve.Text = "[#fffff]" + int.Parse(cstobeat).ToString("#,##");
+            combotoachieve.Text = "[#ffffff]" + int.Parse(cstobeat).ToString("#,##");
         }
         else if (cs > -1)
         {
@@ -2426,17 +2427,23 @@ public class levelLoad : MonoBehaviour
                 optionsShowing = 0;
                 optionsExit();
             }
-            else
+            else if ((careerStatusFlag == 0) && (scoreCounting == 0))
             {
+                EZAnimator.instance.UnpauseAll();
+                Time.timeScale = 1;
                 GameData.levelToLoad = "levelSelect";
                 Application.LoadLevel("loader");
+            }
+            else
+            {
+                Messenger.message(1, "Please wait for the score counting to complete");
             }
         }
     }
 
     void optionsClick()
     {
-        if ((careerStatusFlag != 0) && (scoreCounting != 0)) return;
+        if ((careerStatusFlag != 0) || (scoreCounting != 0)) return;
         if (optionsShowing == 0)
         {
 			motor.mute = true;
@@ -2597,7 +2604,7 @@ public class levelLoad : MonoBehaviour
         }
         if (friendsLeague.Count > 0)
         {
-            sortByScore();
+            byScore();
         }
         else
             showList(FriendsScoreList, 1);
@@ -2872,7 +2879,7 @@ public class levelLoad : MonoBehaviour
             form.AddField("name", GameData.first);
             form.AddField("score", bs.Replace(",", string.Empty));
             WWW post = new WWW(www, form);
-			postRandomChallengePop();
+			StartCoroutine(postRandomChallenge(post));
         }
         else
         {
@@ -2966,7 +2973,7 @@ public class levelLoad : MonoBehaviour
         }
         else
         {
-            Debug.Log("WWW Error: " + www.text);
+            Debug.Log("WWW Error: " + www.error);
         }
 		challenging = 0;
     }
@@ -3113,7 +3120,7 @@ public class levelLoad : MonoBehaviour
         }
         else
         {
-            Debug.Log("WWW Error: " + www.text);
+            Debug.Log("WWW Error: " + www.error);
         }
 
     }

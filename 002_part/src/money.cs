@@ -127,6 +127,8 @@ public class money : MonoBehaviour
 			GameData.dollarsGot += 225;
 			else if(GameData.store == 3 || GameData.store == 4)
 			GameData.dollarsGot += 150;
+			if(userMoney != null)
+			userMoney.Text = GameData.dollarsGot.ToString("#,##");
 
 			tutScript.showBigCollider();
 			promotext.Text = tutString;

@@ -173,10 +173,9 @@ public class scoreCount : MonoBehaviour {
 
 			
 			
-			 		// && binds tighter than ||, so the !found guard only covers the FRONTFLIP then
-			 		// BACKFLIP half. With quantity 1 the entry becomes HANGOVER. With more, one is
-			 		// split off and re-added as a new HANGOVER entry.
-			 		if((t.name == "BACKFLIP")&&(trickName == "FRONTFLIP")||(t.name == "FRONTFLIP")&&(trickName == "BACKFLIP")&&(!found)) {
+			 		// With quantity 1 the entry becomes HANGOVER. With more, one is split off and
+			 		// re-added as a new HANGOVER entry.
+			 		if(((t.name == "BACKFLIP")&&(trickName == "FRONTFLIP")||(t.name == "FRONTFLIP")&&(trickName == "BACKFLIP"))&&(!found)) {
 				
 				airTricksQuantity += t.quantity;
 
@@ -247,6 +246,13 @@ public class scoreCount : MonoBehaviour {
 					
 					
 					case "HELMETS":
+						t.quantity++;
+						break;
+					
+					// A trick renamed above that is already in the list is counted on it.
+					case "HANGOVER":
+					case "DOUBLE BACKFLIP":
+					case "DOUBLE FRONTFLIP":
 						t.quantity++;
 						break;
 					
@@ -356,6 +362,7 @@ public class scoreCount : MonoBehaviour {
 		
 		// Stop the accumulation of comboscore.
 		StopCoroutine("incrementScore");
+		animationBack();
 		
 		scoreToAdd = 0;
 		
@@ -441,6 +448,7 @@ public class scoreCount : MonoBehaviour {
 		
 		StartCoroutine(incrementOnFireScore(onFireScore));
 		
+		realScore += Mathf.RoundToInt(onFireScore);
 		onFireScore = 0;
 	}
 	
@@ -462,7 +470,7 @@ public class scoreCount : MonoBehaviour {
 		breakAirCombo();
 		
 		tricksCounter = 0;
-		StartCoroutine(incrementScore());
+		StartCoroutine("incrementScore");
 		
         
 	}

@@ -21,6 +21,7 @@ public class slideControls : MonoBehaviour {
 		if (Input.GetMouseButton(0) && !fingerLatched){
 			fingerLatched  = true;
 			initFingerPosition = Input.mousePosition;
+			fingerPosition = Input.mousePosition;
 			print ("finger latched");
 			tapTimer = tapTimeWindow;
 		}

@@ -47,9 +47,10 @@ public class tutorialTrigger : MonoBehaviour {
 			Rect UVs = new Rect(0,0,1,1);
 		
 			// An empty image name hides that sprite by scaling it to zero instead of loading a
-			// texture.
+			// texture; a name shows it again.
 			if( imgName != string.Empty)
 			{
+				img.transform.localScale = new Vector3(1,1,1);
 				img.SetTexture(Resources.Load("tutorialImages/" + imgName, typeof(Texture2D)) as Texture2D);
 				img.SetUVs(UVs);
 			}
@@ -60,6 +61,7 @@ public class tutorialTrigger : MonoBehaviour {
 			
 			if( imgName2 != string.Empty)
 			{
+				img2.transform.localScale = new Vector3(1,1,1);
 				img2.SetTexture(Resources.Load("tutorialImages/" + imgName2, typeof(Texture2D)) as Texture2D);
 				img2.SetUVs(UVs);
 			}

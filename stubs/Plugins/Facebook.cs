@@ -12,7 +12,7 @@ public enum FacebookSessionDefaultAudience
 	EVERYONE
 }
 
-// Settings, read at each call: FB_ID, FB_NAME (both needed to sign in), FB_EMAIL, and
+// Settings, read at each call: FB_ID, FB_NAME (both needed to sign in), FB_EMAIL (none: /me has no email, as when it is declined), and
 // FB_FRIENDS = "id:name:installed,…" (installed "1"/"true" marks a friend who plays; "0" or none does not).
 public class FacebookAndroid
 {
@@ -119,7 +119,7 @@ public class FacebookAndroid
 		me["id"] = Setting("FB_ID");
 		me["name"] = name;
 		me["first_name"] = words.Length > 0 ? words[0] : "";
-		me["email"] = Setting("FB_EMAIL");
+		if (Setting("FB_EMAIL") != "") me["email"] = Setting("FB_EMAIL");
 		return me;
 	}
 

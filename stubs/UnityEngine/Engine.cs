@@ -689,13 +689,13 @@ namespace UnityEngine
 				if (!c.stopped && !c.done && Ready(c, endOfFrame)) Step(c);
 		}
 
-		// By method name: those started by that name, or whose compiler-made enumerator comes from that method.
+		// By method name: only those started by that name, as Unity 4 does.
 		internal static void StopCoroutines(MonoBehaviour owner, string methodName, IEnumerator routine)
 		{
 			foreach (Coroutine c in coroutines.ToArray())
 			{
 				if (!ReferenceEquals(c.owner, owner)) continue;
-				if (methodName != null && c.methodName != methodName && c.routine.GetType().Name.IndexOf("<" + methodName + ">d__", StringComparison.Ordinal) < 0) continue;
+				if (methodName != null && c.methodName != methodName) continue;
 				if (routine != null && !ReferenceEquals(c.routine, routine)) continue;
 				c.stopped = true;
 				RemoveRef(coroutines, c);
