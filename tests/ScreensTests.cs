@@ -176,7 +176,7 @@ public class ScreensTests
 		Harness.Run("wait 1.05");
 		Assert.Equal(0.05f, Scrolled(0.1f), 3);
 		string chart = Harness.Run("wait 1", "show chartList");
-		Assert.Equal(3f / 9f, GameObject.Find("chartList").GetComponent<UIScrollList>().ScrollPosition, 3);
+		Assert.Equal(3f / 9f, ChartScroll(), 3);
 		Assert.Contains("  rival3 at (0.0, -2.0, 0.0)\n    pos text=\"\"\n  rival4 at (0.0, -3.0, 0.0)\n    pos text=\"4\"", chart);
 		Assert.Contains("  max at (0.0, -9.0, 0.0)\n    pos text=\"10\"", chart);
 		float x = GameObject.Find("chartCamera").transform.position.x;
@@ -195,7 +195,7 @@ public class ScreensTests
 		Harness.Run("load fameChart", "wait 1.05");
 		Assert.Equal(rank * rank / 180f, Scrolled(0.1f), 3);
 		Harness.Run("wait 2");
-		Assert.Equal(rank / 9f, GameObject.Find("chartList").GetComponent<UIScrollList>().ScrollPosition, 3);
+		Assert.Equal(rank / 9f, ChartScroll(), 3);
 	}
 
 	[Fact]
@@ -356,13 +356,18 @@ public class ScreensTests
 		return script;
 	}
 
+	// Where the fame chart's list stands (0 at the first row, 1 at the last).
+	static float ChartScroll()
+	{
+		return GameObject.Find("chartList").GetComponent<UIScrollList>().ScrollPosition;
+	}
+
 	// How far the fame chart's list moves in the given time.
 	static float Scrolled(float seconds)
 	{
-		UIScrollList list = GameObject.Find("chartList").GetComponent<UIScrollList>();
-		float from = list.ScrollPosition;
+		float from = ChartScroll();
 		Harness.Run("wait " + seconds.ToString(System.Globalization.CultureInfo.InvariantCulture));
-		return list.ScrollPosition - from;
+		return ChartScroll() - from;
 	}
 
 	static Texture2D Tex(string name)
